@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Concrete subclass with no members; all behaviour comes from BGRenderingAbstractBehaviour.
+/// </summary>
+public class BGRenderingBehaviour : BGRenderingAbstractBehaviour
+{
+
+}

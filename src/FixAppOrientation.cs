@@ -1,0 +1,51 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Records each anchor's local position once the anchors have run, and restores it when the screen
+/// is resized.
+/// </summary>
+public class FixAppOrientation : MonoBehaviour {
+
+	/// <summary>
+	/// Static, so one resize handler can reset every instance; entries are never removed.
+	/// </summary>
+	private static List<FixAppOrientation> instances = new List<FixAppOrientation>();
+
+	private UIAnchor[] anchors;
+	private Vector3[] positions;
+
+	void Awake() {
+		instances.Add(this);
+		anchors = GetComponentsInChildren<UIAnchor>(true);
+	}
+
+	/// <summary>
+	/// Waiting one frame lets the anchors apply their layout before their positions are stored.
+	/// </summary>
+	IEnumerator Start() {
+		yield return null;
+		positions = new Vector3[anchors.Length];
+		for(int i = 0; i < anchors.Length; i++) {
+			positions[i] = anchors[i].transform.localPosition;
+		}
+		// Only the first registered instance subscribes, so a resize runs Fix once for all
+		// instances rather than once each.
+		if(this == instances[0]) {
+			UICamera.onScreenResize += ScreenSizeChanged;
+		}
+	}
+	
+	private void ScreenSizeChanged() {
+		Fix();
+	}
+	
+	public static void Fix() {
+		foreach(FixAppOrientation i in instances) {
+			for(int k = 0; k < i.anchors.Length; k++) {
+				i.anchors[k].transform.localPosition = i.positions[k];
+			}
+		}
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// A custom WebCam behaviour component.
+/// </summary>
+[RequireComponent(typeof(Camera))]
+public class WebCamBehaviour : WebCamAbstractBehaviour
+{
+
+}
