@@ -12,7 +12,7 @@ public class ConnectionChecker : MonoBehaviour {
     /// </summary>
     public void Check()
     {        
-        HTTPGet get = new HTTPGet("http://pruebas.example/Service/service.php?method=getDate");
+        HTTPGet get = new HTTPGet((string)Config.Var("serviceUrl") + "service.php?method=getDate");
         get.OnRequestCompleted += OnRequestCompleted;
         get.OnError += OnError;  
         get.Start(false);

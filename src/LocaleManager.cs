@@ -296,10 +296,13 @@ public class LocaleManager {
 
 					cont = reader.Read ();
 
-					// Stops at the group's closing element, leaving the reader on it.
+					// Stops at the group's closing element.
 					if (reader.NodeType == XmlNodeType.EndElement)
 						cont = false;
 				}
+
+				// Moves past the group's closing element, so the serializer reads on to the next group.
+				reader.Read ();
 
 				// Add texts to locale's main dictionary
 				foreach (KeyValuePair<string, I18nString> kvp in texts) {

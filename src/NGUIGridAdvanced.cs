@@ -108,7 +108,7 @@ public class NGUIGridAdvanced : UIGrid
 											 }
 											 break;
 
-				case UIWidget.Pivot.Left:	 child.localPosition = (arrangement == Arrangement.Horizontal)?  											   new Vector3(cellWidth*x, -cellHeight*(y - ((lineWidth-1)/2f)), depth) : new Vector3(cellWidth*y, cellWidth*(x - ((maxPerLine == 0)?lines-1:maxPerLine-1)/2f), depth);
+				case UIWidget.Pivot.Left:	 child.localPosition = (arrangement == Arrangement.Horizontal)?  											   new Vector3(cellWidth*x, -cellHeight*(y - ((lineWidth-1)/2f)), depth) : new Vector3(cellWidth*y, cellHeight*(x - ((maxPerLine == 0)?lines-1:maxPerLine-1)/2f), depth);
 											 x++;
 											 if (x >= maxPerLine && maxPerLine > 0)
 											 {
@@ -124,7 +124,7 @@ public class NGUIGridAdvanced : UIGrid
 											 }
 											 break;
 
-				case UIWidget.Pivot.Right:  child.localPosition = (arrangement == Arrangement.Horizontal)?  											   	   new Vector3(-cellWidth*x, -cellHeight*(y - ((lineWidth-1)/2f)), depth) : new Vector3(-cellWidth*y, cellWidth*(x - ((maxPerLine == 0)?lines-1:maxPerLine-1)/2f), depth);
+				case UIWidget.Pivot.Right:  child.localPosition = (arrangement == Arrangement.Horizontal)?  											   	   new Vector3(-cellWidth*x, -cellHeight*(y - ((lineWidth-1)/2f)), depth) : new Vector3(-cellWidth*y, cellHeight*(x - ((maxPerLine == 0)?lines-1:maxPerLine-1)/2f), depth);
 											 x++;
 											 if (x >= maxPerLine && maxPerLine > 0)
 											 {
