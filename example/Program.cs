@@ -73,10 +73,11 @@ public static class Program
 				GameObject button = Find(words[1]);
 				if (!OnScreen(button))
 					throw new Exception(button.name + " is not on the screen");
+				// A tap: the button's OnClick, and the touch that the app itself watches.
 				button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-				if (Scene.ButtonMessages.ContainsKey(button))
-					foreach (var message in Scene.ButtonMessages[button])
-						message.Key.SendMessage(message.Value);
+				Input.SetMouseButtonUp(0);
+				foreach (var message in Scene.ButtonMessages.Where(m => m.button == button))
+					message.target.SendMessage(message.method);
 				return 1f;
 			case "key":
 				Input.SetKeyUp((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
@@ -146,8 +147,6 @@ public static class Program
 	/// </summary>
 	private static void Print()
 	{
-		if (Scene.LoaderObject.GetComponent<LoaderGUI>().gameObject.activeInHierarchy)
-			Console.WriteLine("[loading] " + (Loader.Instance.Progress * 100).ToString("0.00") + "% - " + Loader.Instance.Bytes + " bytes " + Loader.Instance.Error);
 		foreach (UIAnimatedWindow window in Scene.Windows.Where(w => w.IsVisible && OnScreen(w.gameObject)))
 		{
 			Console.WriteLine("[" + window.name + "]");
@@ -173,7 +172,7 @@ public static class Program
 
 	private static string Describe(GameObject go)
 	{
-		bool button = Scene.ButtonMessages.ContainsKey(go) || go.GetComponents<MonoBehaviour>().Any(c =>
+		bool button = Scene.ButtonMessages.Any(m => m.button == go) || go.GetComponents<MonoBehaviour>().Any(c =>
 			c.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null ||
 			c.GetType().GetMethod("OnDrag", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null);
 		UILabel label = go.GetComponent<UILabel>();

@@ -11,14 +11,12 @@ public static class Scene
 	#region VARIABLES
 
 	/// <summary>
-	/// What a button also sends on a click besides OnClick, as NGUI's button messages do: the
-	/// object and the method for each button.
+	/// What a button also sends on a click besides OnClick, as NGUI's button messages do.
 	/// </summary>
-	public static readonly Dictionary<GameObject, List<KeyValuePair<GameObject, string>>> ButtonMessages = new Dictionary<GameObject, List<KeyValuePair<GameObject, string>>>();
+	public static readonly List<(GameObject button, GameObject target, string method)> ButtonMessages = new List<(GameObject, GameObject, string)>();
 
 	public static readonly List<UIAnimatedWindow> Windows = new List<UIAnimatedWindow>();
 	public static UIAnimatedWindow MainMenu;
-	public static GameObject LoaderObject;
 	public static OrbitCameraController Orbit;
 	public static List<GameObject> Models = new List<GameObject>();
 	public static List<TrackableBehaviour> Targets = new List<TrackableBehaviour>();
@@ -31,9 +29,9 @@ public static class Scene
 	{
 		Add<AppLogic>(Root("AppLogic"), "keepBackButtons", false, "hideArrangeButtons", false);
 		Add<InputManager>(Root("InputManager"));
-		LoaderObject = Root("Loader");
-		Add<Loader>(LoaderObject);
-		Add<LoaderGUI>(LoaderObject,
+		Add<Loader>(Root("Loader"));
+		// The loading screen hides its own object when done, so it has one of its own.
+		Add<LoaderGUI>(Root("LoaderGUI"),
 			"logo", new LoaderGUI.Logo { texture = Resources.Load<Texture2D>("logo"), position = new Vector2(0f, -120f), size = new Vector2(256f, 128f) },
 			"progressBar", new LoaderGUI.ProgressBar { position = new Vector2(0f, 40f), size = new Vector2(400f, 16f) });
 
@@ -76,7 +74,7 @@ public static class Scene
 		Add<LocaleSwitchNGUI>(Text("Spanish", menu, "ES").gameObject, "language", "es");
 		Add<LocaleSwitchNGUI>(Text("English", menu, "EN").gameObject, "language", "en");
 		GameObject gameButton = Button("GameButton", menu, "menu_game", game, MainMenu);
-		Message(gameButton, game.gameObject, "StartGame");
+		ButtonMessages.Add((gameButton, game.gameObject, "StartGame"));
 		Add<UIButtonNavigateExtended>(Label("ContactsButton", menu, "menu_contacts").gameObject,
 			"windowToShow", contacts, "windowToHide", MainMenu, "backActionToEnable", contactsBack, "backActionToDisable", contactsBackTo3D);
 		GameObject arButton = Button("ARButton", menu, "menu_ar", ar, MainMenu);
@@ -94,7 +92,9 @@ public static class Scene
 		GameObject hud = Child("Hud", g);
 		List<UISprite> lives = new List<UISprite> { Sprite("Life1", hud, "game/life"), Sprite("Life2", hud, "game/life"), Sprite("Life3", hud, "game/life") };
 		GameObject playButton = Label("PlayButton", hud, "game_play").gameObject;
-		Message(playButton, g, "Play");
+		ButtonMessages.Add((playButton, g, "Play"));
+		// Shown once the slot machine is centred.
+		playButton.SetActive(false);
 		UIGame uiGame = Add<UIGame>(hud, "sprites", lives, "playButton", playButton);
 		UILabel dateTitle = Text("DateTitle", g, "");
 		UILabel dateLabel = Text("DateLabel", g, "");
@@ -105,14 +105,14 @@ public static class Scene
 		Label("Message", noConnection.gameObject, "game_noConnection");
 		Label("Message", livesScreen.gameObject, "game_noLives");
 		GameObject livesOk = Button("LivesOk", livesScreen.gameObject, "game_prizeOk", null, livesScreen);
-		Message(livesOk, g, "DoHide");
+		ButtonMessages.Add((livesOk, g, "DoHide"));
 		Label("Message", prizeScreen.gameObject, "game_prize");
 		UISprite prizeSprite = Sprite("Prize", prizeScreen.gameObject, "");
 		GameObject recover = Child("RecoverCheck", prizeScreen.gameObject);
 		UIPrizeRecoverCheck check = Add<UIPrizeRecoverCheck>(recover, "check", Sprite("Tick", recover, "common/tick"));
 		GameObject prizeOk = Button("PrizeOk", prizeScreen.gameObject, "game_prizeOk", null, prizeScreen);
-		Message(prizeOk, g, "RecoverPrize");
-		Message(prizeOk, g, "CheckLives");
+		ButtonMessages.Add((prizeOk, g, "RecoverPrize"));
+		ButtonMessages.Add((prizeOk, g, "CheckLives"));
 		Set(prizeScreen, "check", check, "okButton", prizeOk.transform);
 
 		TrackableHandler slotTarget = Target("SlotTarget", "slotmachine", g, "OnSlotMachineCentered");
@@ -129,6 +129,7 @@ public static class Scene
 		fsm.AddTransition("OnConnectionFound", g, "CheckDate");
 		fsm.AddTransition("OnConnectionNotFound", noConnection.gameObject, "Show");
 		fsm.AddTransition("OnDateCorrect", g, "CheckPendingPrize");
+		// The screens show on the NGUI camera, which AR turns off.
 		fsm.AddTransition("PrizePending", g, "StopAR");
 		fsm.AddTransition("PrizePending", prizeScreen.gameObject, "ShowImmediate");
 		fsm.AddTransition("NoPrizePending", g, "CheckLives");
@@ -161,7 +162,6 @@ public static class Scene
 		GameObject modeToggle = Child("ModeToggle", view3D);
 		Add<UI3DModeToggle>(modeToggle, "sprite", Add<UISprite>(modeToggle), "idNormal", 0, "idLocker", 1);
 		GameObject orbitCollider = Child("OrbitCollider", v);
-		Add<BoxCollider>(orbitCollider);
 		UIOrbitCollider uiOrbit = Add<UIOrbitCollider>(orbitCollider, "orbitController", Orbit);
 		Add<UI3DToggle>(Label("Toggle3D", v, "menu_3d").gameObject, "id", 0, "container", flat, "container3D", view3D, "uiOrbitController", uiOrbit);
 		Add<UIButtonNavigateExtended>(Label("ContactButton", v, "menu_contacts").gameObject,
@@ -240,22 +240,15 @@ public static class Scene
 		return go;
 	}
 
-	private static void Message(GameObject button, GameObject target, string method)
+	private static void Contact(string id, GameObject parent, string name, string mail, string phone)
 	{
-		if (!ButtonMessages.ContainsKey(button))
-			ButtonMessages[button] = new List<KeyValuePair<GameObject, string>>();
-		ButtonMessages[button].Add(new KeyValuePair<GameObject, string>(target, method));
-	}
-
-	private static void Contact(string name, GameObject parent, string person, string mail, string phone)
-	{
-		GameObject go = Child(name, parent);
-		UITexture photo = Add<UITexture>(Child(name + "Photo", go));
-		GameObject meeting = Label(name + "Meeting", go, "representatives_meeting").gameObject;
-		UIContact contact = Add<UIContact>(go, "info", Set(new ContactInfo(), "name", person, "mail", mail, "phone", phone),
-			"nameLabel", Text(name + "Name", go, ""), "phoneLabel", Text(name + "Phone", go, ""), "mailLabel", Text(name + "Mail", go, ""),
-			"photo", photo, "arrangeMeeting", meeting);
-		Message(meeting, go, "ArrangeMeeting");
+		GameObject go = Child(id, parent);
+		UITexture photo = Add<UITexture>(Child(id + "Photo", go));
+		UILabel nameLabel = Text(id + "Name", go, ""), phoneLabel = Text(id + "Phone", go, ""), mailLabel = Text(id + "Mail", go, "");
+		GameObject meeting = Label(id + "Meeting", go, "representatives_meeting").gameObject;
+		Add<UIContact>(go, "info", Set(new ContactInfo(), "name", name, "mail", mail, "phone", phone),
+			"nameLabel", nameLabel, "phoneLabel", phoneLabel, "mailLabel", mailLabel, "photo", photo, "arrangeMeeting", meeting);
+		ButtonMessages.Add((meeting, go, "ArrangeMeeting"));
 	}
 
 	/// <summary>
@@ -265,7 +258,7 @@ public static class Scene
 	{
 		GameObject go = Root(name);
 		Targets.Add(Add<ImageTargetBehaviour>(go, "mTrackableName", trackableName));
-		Add<MeshRenderer>(Child(name + "Content", go));
+		Add<MeshRenderer>(Child(name + "Content", go), "enabled", false);
 		return Add<TrackableHandler>(go, "target", target, "message", message);
 	}
 

@@ -53,11 +53,11 @@ public abstract class Download {
 	/// Called by the Loader once the WWW is done: OnError with its error, or the bytes kept and
 	/// DownloadCompleted.
 	/// </summary>
-	internal void End (WWW done) {
-		if (!string.IsNullOrEmpty(done.error)) {
-			if (OnError != null) OnError(this, done.error);
+	internal void End () {
+		if (!string.IsNullOrEmpty(www.error)) {
+			if (OnError != null) OnError(this, www.error);
 		} else {
-			bytes = done.bytes;
+			bytes = www.bytes;
 			DownloadCompleted();
 		}
 	}

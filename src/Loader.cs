@@ -115,7 +115,7 @@ public class Loader : MonoBehaviour {
 			bytes += www.bytes.Length;
 		else
 			error = www.error;
-		download.End(www);
+		download.End();
 	}
 
 	#endregion

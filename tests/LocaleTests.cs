@@ -1,0 +1,73 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Job 4 (languages, texts from the shipped texts.xml) and job 20's vertical grid spacing.
+public class LocaleTests
+{
+    public LocaleTests() { EngineHost.Reset(); LocaleManager.Reset(); }
+
+    static I18nNGUILabel Label(string textId)
+    {
+        var label = new GameObject(textId).AddComponent<I18nNGUILabel>();
+        label.textId = textId;
+        return label;
+    }
+
+    static void Click(string language)
+    {
+        var button = new GameObject("Switch " + language).AddComponent<LocaleSwitchNGUI>();
+        button.language = language;
+        button.gameObject.SendMessage("OnClick");
+    }
+
+    [Fact]
+    public void LanguageSwitchChangesLabelsAndObjects()
+    {
+        // The scene is built before AppLoader loads the texts.
+        var title = Label("menu_title");
+        var lives = Label("game_lives");
+        GameObject es = new GameObject("es"), en = new GameObject("en"), flag = new GameObject("Flag");
+        flag.SetActive(false);
+        var perLanguage = flag.AddComponent<I18nGameObject>();
+        perLanguage.objects = new[] { es, en };
+        perLanguage.languages = new[] { "es", "en" };
+        flag.SetActive(true);
+
+        LocaleManager.LoadFromResources("xml/texts");
+        lives.FormatLabel(3);
+        Assert.Equal(new[] { "Menú principal", "Vidas: 3" }, new[] { title.label.text, lives.label.text });
+        // Every text group is read, not only the first.
+        Assert.Equal("Solicitud de reunión", (string)LocaleManager.GetText("representatives_meeting"));
+        Assert.True(es.activeSelf && !en.activeSelf);
+
+        Click("en");
+        Assert.Equal(new[] { "Main menu", "Lives: 3" }, new[] { title.label.text, lives.label.text });
+        Assert.True(en.activeSelf && !es.activeSelf);
+
+        Click("fr");
+        Assert.Equal("en", LocaleManager.CurrentLanguage);
+        Assert.Equal(new[] { "Main menu", "Lives: 3" }, new[] { title.label.text, lives.label.text });
+        Assert.True(en.activeSelf && !es.activeSelf);
+        Assert.Contains("Language 'fr' not found in available languages", EngineHost.Log);
+    }
+
+    [Theory]
+    [InlineData(UIWidget.Pivot.Left, 1)]
+    [InlineData(UIWidget.Pivot.Right, -1)]
+    public void VerticalGridSpacesRowsByCellHeight(UIWidget.Pivot pivot, int side)
+    {
+        var grid = new GameObject("Grid").AddComponent<NGUIGridAdvanced>();
+        grid.arrangement = UIGrid.Arrangement.Vertical;
+        grid.maxPerLine = 3;
+        grid.pivot = pivot;
+        grid.cellWidth = 200;
+        grid.cellHeight = 50;
+        for (int i = 0; i < 6; i++)
+            new GameObject("Cell" + i).transform.parent = grid.transform;
+        EngineHost.RunFrame();
+        var cells = Enumerable.Range(0, 6).Select(i => grid.transform.GetChild(i).localPosition);
+        Assert.Equal(new[] { -50f, 0f, 50f, -50f, 0f, 50f }, cells.Select(p => p.y));
+        Assert.Equal(new[] { 0f, 0f, 0f, 200f * side, 200f * side, 200f * side }, cells.Select(p => p.x));
+    }
+}
