@@ -7,8 +7,9 @@ cd "$(dirname "$0")"
 date=2014-04-04
 [ "$1" = --date ] && date=$2
 
-dotnet build stubs/Service/Service.csproj -v q -nologo
-dotnet build example/Example.csproj -v q -nologo
+for project in stubs/Service/Service.csproj example/Example.csproj; do
+  out=$(dotnet build "$project" -v q -nologo 2>&1) || { echo "$out"; exit 1; }
+done
 
 port=$(grep -o 'name="serviceUrl">http://127\.0\.0\.1:[0-9]*' src/Resources/config.xml | grep -o '[0-9]*$')
 dotnet stubs/Service/bin/Debug/net10.0/Service.dll --port "$port" --date "$date" >/dev/null 2>&1 &

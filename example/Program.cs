@@ -12,12 +12,12 @@ using UnityEngine;
 public static class Program
 {
 	private const string Help =
-		"click NAME             touch a button (OnClick)\n" +
-		"key KEY                press and release a key, e.g. key Escape (back)\n" +
-		"drag NAME DX DY        drag on an object (OnDrag)\n" +
-		"track NAME STATUS      what the camera sees of a target: NOT_FOUND, DETECTED, TRACKED, EXTENDED_TRACKED\n" +
-		"send NAME METHOD       call a public method on the object's components\n" +
-		"wait SECONDS           let time pass\n" +
+		"click NAME           touch a button (those marked * on the screen)\n" +
+		"key KEY              press and release a key, e.g. key Escape (back)\n" +
+		"drag NAME DX DY      drag on an object, e.g. drag OrbitCollider 100 0\n" +
+		"track NAME STATUS    what the camera sees of a target: NOT_FOUND, DETECTED, TRACKED, EXTENDED_TRACKED\n" +
+		"send NAME METHOD     call a public method on the object's components\n" +
+		"wait SECONDS         let time pass (a spin takes 3 s)\n" +
 		"quit";
 
 	private static int logShown;
@@ -30,6 +30,7 @@ public static class Program
 		// Start-up: config and texts load, then the main menu shows.
 		EngineHost.RunUntil(() => Scene.MainMenu.IsVisible && !Scene.MainMenu.IsAnimating, 10f);
 		Print();
+		Console.WriteLine("(type help for the commands)");
 
 		string line;
 		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
@@ -37,7 +38,8 @@ public static class Program
 			string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0)
 				continue;
-			Console.WriteLine("> " + line.Trim());
+			if (Console.IsInputRedirected)
+				Console.WriteLine("> " + line.Trim());
 			string command = words[0].ToLowerInvariant();
 			if (command == "quit")
 				break;
@@ -70,9 +72,7 @@ public static class Program
 		switch (command)
 		{
 			case "click":
-				GameObject button = Find(words[1]);
-				if (!OnScreen(button))
-					throw new Exception(button.name + " is not on the screen");
+				GameObject button = Touch(words[1]);
 				// A tap: the button's OnClick, and the touch that the app itself watches.
 				button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 				Input.SetMouseButtonUp(0);
@@ -83,7 +83,7 @@ public static class Program
 				Input.SetKeyUp((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
 				return 1f;
 			case "drag":
-				Find(words[1]).SendMessage("OnDrag", new Vector2(Number(words[2]), Number(words[3])));
+				Touch(words[1]).SendMessage("OnDrag", new Vector2(Number(words[2]), Number(words[3])));
 				return 1f;
 			case "track":
 				TrackableBehaviour target = Find(words[1]).GetComponent<TrackableBehaviour>();
@@ -115,6 +115,14 @@ public static class Program
 		GameObject go = EngineHost.Find(name);
 		if (go == null)
 			throw new Exception("no object " + name);
+		return go;
+	}
+
+	private static GameObject Touch(string name)
+	{
+		GameObject go = Find(name);
+		if (!OnScreen(go))
+			throw new Exception(name + " is not on the screen");
 		return go;
 	}
 

@@ -64,7 +64,7 @@ public class ConfigTests : IDisposable
         Application.platform = RuntimePlatform.LinuxPlayer;
         Config.Load();
         Assert.Equal("http://127.0.0.1:8090/Service/a", Config.ResolvePath("http://127.0.0.1:8090//Service\\a"));
-        Assert.Equal("file:///" + data + "/levels/1", Config.Path("first"));
+        Assert.Equal("file://" + data + "/levels/1", Config.Path("first"));   // two slashes off the phone and Mac platforms
     }
 
     [Fact]

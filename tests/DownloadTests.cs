@@ -55,6 +55,7 @@ public class DownloadTests : IDisposable
     [Fact]
     public void FetchesAnXmlDocumentATextureAndALocutionsClipByPriority()
     {
+        Application.platform = RuntimePlatform.Android;
         Application.persistentDataPath = dir;
         Config.LoadFromResources();
         Write("Data/locutions/hello.mp3", new byte[] { 0xFF, 0xFB, 0x90, 0 });
