@@ -18,8 +18,8 @@ public static class Scene
 	public static readonly List<UIAnimatedWindow> Windows = new List<UIAnimatedWindow>();
 	public static UIAnimatedWindow MainMenu;
 	public static OrbitCameraController Orbit;
-	public static List<GameObject> Models = new List<GameObject>();
-	public static List<TrackableBehaviour> Targets = new List<TrackableBehaviour>();
+	public static readonly List<GameObject> Models = new List<GameObject>();
+	public static readonly List<TrackableBehaviour> Targets = new List<TrackableBehaviour>();
 
 	private static readonly List<GameObject> roots = new List<GameObject>();
 
