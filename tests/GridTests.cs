@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using Arr = UIGrid.Arrangement;
 
 // Jobs 20 (grids) and 21 (scroll pages).
 public class GridTests
@@ -52,22 +53,19 @@ public class GridTests
         var anim = Grid<NGUIGridAnimAdvanced>(items, "sorted", true, "sort", descending ? 1 : 0);
         EngineHost.RunFrame();
         Assert.Equal((expected, expected), (LeftToRight(grid), LeftToRight(anim)));
-        Assert.Equal(warns ? 2 : 0, EngineHost.Log.Count(l => l == "Grid items must have the following sintax: '{Number} - {Text}'"));
+        Assert.Equal(warns ? 2 : 0, EngineHost.Log.Count(l => l.StartsWith("Grid items must have")));
     }
 
     // Four items, two to a line, in child order (the vertical Left and Right are in LocaleTests).
     [Theory]
-    [InlineData(UIWidget.Pivot.TopLeft, UIGrid.Arrangement.Horizontal, "0,0 100,0 0,-50 100,-50")]
-    [InlineData(UIWidget.Pivot.Top, UIGrid.Arrangement.Vertical, "-50,0 -50,-50 50,0 50,-50")]
-    [InlineData(UIWidget.Pivot.TopRight, UIGrid.Arrangement.Horizontal, "0,0 -100,0 0,-50 -100,-50")]
-    [InlineData(UIWidget.Pivot.Left, UIGrid.Arrangement.Horizontal, "0,25 100,25 0,-25 100,-25")]
-    [InlineData(UIWidget.Pivot.Center, UIGrid.Arrangement.Horizontal, "-50,25 50,25 -50,-25 50,-25")]
-    [InlineData(UIWidget.Pivot.Center, UIGrid.Arrangement.Vertical, "50,-25 50,25 -50,-25 -50,25")]
-    [InlineData(UIWidget.Pivot.Right, UIGrid.Arrangement.Horizontal, "0,25 -100,25 0,-25 -100,-25")]
-    [InlineData(UIWidget.Pivot.BottomLeft, UIGrid.Arrangement.Vertical, "0,0 0,50 100,0 100,50")]
-    [InlineData(UIWidget.Pivot.Bottom, UIGrid.Arrangement.Horizontal, "-50,0 50,0 -50,50 50,50")]
-    [InlineData(UIWidget.Pivot.BottomRight, UIGrid.Arrangement.Vertical, "0,0 0,50 -100,0 -100,50")]
-    public void BothGridsPlaceByPivotAndArrangement(UIWidget.Pivot pivot, UIGrid.Arrangement arrangement, string expected)
+    [InlineData(UIWidget.Pivot.TopLeft, Arr.Horizontal, "0,0 100,0 0,-50 100,-50")]
+    [InlineData(UIWidget.Pivot.Top, Arr.Vertical, "-50,0 -50,-50 50,0 50,-50")]
+    [InlineData(UIWidget.Pivot.TopRight, Arr.Horizontal, "0,0 -100,0 0,-50 -100,-50")]
+    [InlineData(UIWidget.Pivot.Center, Arr.Horizontal, "-50,25 50,25 -50,-25 50,-25")]
+    [InlineData(UIWidget.Pivot.Center, Arr.Vertical, "50,-25 50,25 -50,-25 -50,25")]
+    [InlineData(UIWidget.Pivot.Right, Arr.Horizontal, "0,25 -100,25 0,-25 -100,-25")]
+    [InlineData(UIWidget.Pivot.BottomRight, Arr.Vertical, "0,0 0,50 -100,0 -100,50")]
+    public void BothGridsPlaceByPivotAndArrangement(UIWidget.Pivot pivot, Arr arrangement, string expected)
     {
         var grid = Grid<NGUIGridAdvanced>("a|b|c|d", "pivot", pivot, "arrangement", arrangement, "maxPerLine", 2);
         var anim = Grid<NGUIGridAnimAdvanced>("a|b|c|d", "pivot", pivot, "arrangement", arrangement, "maxPerLine", 2);

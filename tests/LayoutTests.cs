@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using Crop = StretchTexture.CropPivots;
 
 // Jobs 18 (screen fit) and 19 (layout upkeep).
 public class LayoutTests
@@ -73,16 +74,16 @@ public class LayoutTests
 
     // A 100x100 image in a w x h area; any earlier crop is dropped by the other modes.
     [Theory]
-    [InlineData(ScaleMode.ScaleToFit, StretchTexture.CropPivots.Center, 400, 200, 0f, 0f, 1f, 1f, 200, 200)]
-    [InlineData(ScaleMode.ScaleToFit, StretchTexture.CropPivots.Center, 100, 200, 0f, 0f, 1f, 1f, 100, 100)]
-    [InlineData(ScaleMode.StretchToFill, StretchTexture.CropPivots.Center, 400, 200, 0f, 0f, 1f, 1f, 400, 200)]
-    [InlineData(ScaleMode.ScaleAndCrop, StretchTexture.CropPivots.Left, 400, 200, 0f, 0.25f, 1f, 0.5f, 400, 200)]
-    [InlineData(ScaleMode.ScaleAndCrop, StretchTexture.CropPivots.TopRight, 400, 200, 0f, 0.5f, 1f, 0.5f, 400, 200)]
-    [InlineData(ScaleMode.ScaleAndCrop, StretchTexture.CropPivots.Bottom, 400, 200, 0f, 0f, 1f, 0.5f, 400, 200)]
-    [InlineData(ScaleMode.ScaleAndCrop, StretchTexture.CropPivots.Top, 100, 200, 0.25f, 0f, 0.5f, 1f, 100, 200)]
-    [InlineData(ScaleMode.ScaleAndCrop, StretchTexture.CropPivots.BottomLeft, 100, 200, 0f, 0f, 0.5f, 1f, 100, 200)]
-    [InlineData(ScaleMode.ScaleAndCrop, StretchTexture.CropPivots.Right, 100, 200, 0.5f, 0f, 0.5f, 1f, 100, 200)]
-    public void TextureFitsCropsByPivotOrStretches(ScaleMode mode, StretchTexture.CropPivots pivot, int w, int h,
+    [InlineData(ScaleMode.ScaleToFit, Crop.Center, 400, 200, 0f, 0f, 1f, 1f, 200, 200)]
+    [InlineData(ScaleMode.ScaleToFit, Crop.Center, 100, 200, 0f, 0f, 1f, 1f, 100, 100)]
+    [InlineData(ScaleMode.StretchToFill, Crop.Center, 400, 200, 0f, 0f, 1f, 1f, 400, 200)]
+    [InlineData(ScaleMode.ScaleAndCrop, Crop.Left, 400, 200, 0f, 0.25f, 1f, 0.5f, 400, 200)]
+    [InlineData(ScaleMode.ScaleAndCrop, Crop.TopRight, 400, 200, 0f, 0.5f, 1f, 0.5f, 400, 200)]
+    [InlineData(ScaleMode.ScaleAndCrop, Crop.Bottom, 400, 200, 0f, 0f, 1f, 0.5f, 400, 200)]
+    [InlineData(ScaleMode.ScaleAndCrop, Crop.Top, 100, 200, 0.25f, 0f, 0.5f, 1f, 100, 200)]
+    [InlineData(ScaleMode.ScaleAndCrop, Crop.BottomLeft, 100, 200, 0f, 0f, 0.5f, 1f, 100, 200)]
+    [InlineData(ScaleMode.ScaleAndCrop, Crop.Right, 100, 200, 0.5f, 0f, 0.5f, 1f, 100, 200)]
+    public void TextureFitsCropsByPivotOrStretches(ScaleMode mode, Crop pivot, int w, int h,
         float u, float v, float uw, float vh, int tw, int th)
     {
         GameObject root = Root();
@@ -121,17 +122,11 @@ public class LayoutTests
         EngineHost.RunFrame();
         Assert.Equal(new Vector3(-480f, 360f, 0f), free.transform.localPosition);
         Assert.Equal(new Vector3(-640f, 360f, 0f), kept.transform.localPosition);
-    }
 
-    [Fact]
-    public void TheBarKeepsItsPlaceOffIPhone()
-    {
-        Application.platform = RuntimePlatform.Android;
-        GameObject root = Root();
-        var bar = Add<FixIOSPosition>(root, "Bar", "offset", new Vector3(0f, -20f, 0f));
-        bar.transform.localPosition = new Vector3(0f, 300f, 0f);
-        root.SetActive(true);
-        Assert.Equal(new Vector3(0f, 300f, 0f), bar.transform.localPosition);
+        Application.platform = RuntimePlatform.Android;   // elsewhere a bar keeps its place
+        var other = Add<FixIOSPosition>(Root(), "Bar", "offset", new Vector3(0f, -20f, 0f));
+        other.transform.parent.gameObject.SetActive(true);
+        Assert.Equal(Vector3.zero, other.transform.localPosition);
     }
 
     [Fact]

@@ -15,6 +15,7 @@ namespace UnityEngine
         public static readonly List<string> Log = new List<string>();
         public static bool Echo;
         public static bool QuitRequested { get; internal set; }
+        public static event Action Resetting; // the other stand-ins drop their scene state here
 
         internal static double time;
         internal static int frame;
@@ -127,6 +128,7 @@ namespace UnityEngine
             GUI.Reset();
             Log.Clear();
             QuitRequested = false;
+            Resetting?.Invoke();
         }
 
         private static MonoBehaviour[] Behaviours() =>

@@ -86,4 +86,5 @@ public interface IBehaviourComponentFactory
 public static class BehaviourComponentFactory
 {
     public static IBehaviourComponentFactory Instance { get; set; }
+    static BehaviourComponentFactory() { EngineHost.Resetting += () => Instance = null; }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Vuforia (QCAR) AR SDK and the phone's camera: the camera device, the image tracker and its datasets, kept as running state.
+// Stand-in for the Vuforia (QCAR) AR SDK and the phone's camera: the camera device, the image tracker and its datasets, kept as running state (fresh again on EngineHost.Reset).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,7 +25,8 @@ public class AndroidUnityPlayer
 
 public class QCARWrapper
 {
-    static readonly QCARWrapper instance = new QCARWrapper();
+    static QCARWrapper instance = new QCARWrapper();
+    static QCARWrapper() { EngineHost.Resetting += () => instance = new QCARWrapper(); }
     public static QCARWrapper Instance { get { return instance; } }
 
     public bool CameraRunning { get; private set; }
@@ -63,7 +64,8 @@ public class CameraDevice
 {
     public enum FocusMode { FOCUS_MODE_NORMAL, FOCUS_MODE_TRIGGERAUTO }
 
-    static readonly CameraDevice instance = new CameraDevice();
+    static CameraDevice instance = new CameraDevice();
+    static CameraDevice() { EngineHost.Resetting += () => instance = new CameraDevice(); }
     public static CameraDevice Instance { get { return instance; } }
 
     public FocusMode CurrentFocusMode { get; private set; }
@@ -79,7 +81,8 @@ public class CameraDevice
 
 public class TrackerManager
 {
-    static readonly TrackerManager instance = new TrackerManager();
+    static TrackerManager instance = new TrackerManager();
+    static TrackerManager() { EngineHost.Resetting += () => instance = new TrackerManager(); }
     public static TrackerManager Instance { get { return instance; } }
 
     readonly Dictionary<Type, object> trackers = new Dictionary<Type, object>();
