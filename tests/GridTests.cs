@@ -22,6 +22,13 @@ public class GridTests
         return grid;
     }
 
+    static T Child<T>(string name, GameObject parent) where T : Component
+    {
+        var go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        return go.AddComponent<T>();
+    }
+
     static Transform[] Items(UIGrid grid) => grid.GetComponentsInChildren<Transform>().Where(t => t != grid.transform).ToArray();
 
     static string LeftToRight(UIGrid grid) => string.Join("|", Items(grid).OrderBy(t => t.localPosition.x).Select(t => t.name));
@@ -80,23 +87,16 @@ public class GridTests
         var window = new GameObject("Pages");
         window.SetActive(false);
         window.AddComponent<ScrollViewReposition>();
-        var scroll = new GameObject("Scroll");
-        scroll.transform.parent = window.transform;
-        scroll.AddComponent<UIPanel>().baseClipRegion = new Vector4(0f, 0f, 400f, 300f);
-        scroll.AddComponent<UIScrollView>();
-        var pages = new GameObject("Grid");
-        pages.transform.parent = scroll.transform;
-        UISprite left = new GameObject("Left").AddComponent<UISprite>(), right = new GameObject("Right").AddComponent<UISprite>();
-        var arrows = pages.AddComponent<UIScrollArrows>();
+        var scroll = Child<UIScrollView>("Scroll", window);
+        scroll.gameObject.AddComponent<UIPanel>().baseClipRegion = new Vector4(0f, 0f, 400f, 300f);
+        var arrows = Child<UIScrollArrows>("Grid", scroll.gameObject);
+        UISprite left = Child<UISprite>("Left", window), right = Child<UISprite>("Right", window);
         EngineHost.SetField(arrows, "leftArrow", left);
         EngineHost.SetField(arrows, "rightArrow", right);
         for (int i = 0; i < 3; i++)
         {
-            var page = new GameObject("Page" + i).AddComponent<UISprite>();
-            page.width = 400;
-            page.height = 300;
-            page.transform.parent = pages.transform;
-            page.transform.localPosition = new Vector3(400f * i, 0f, 0f);
+            var page = Child<UISprite>("Page" + i, arrows.gameObject);
+            (page.width, page.height, page.transform.localPosition) = (400, 300, new Vector3(400f * i, 0f, 0f));
         }
         window.SetActive(true);
         EngineHost.RunSeconds(0.5f);

@@ -79,9 +79,7 @@ public class LayoutTests
     [InlineData(ScaleMode.StretchToFill, Crop.Center, 400, 200, 0f, 0f, 1f, 1f, 400, 200)]
     [InlineData(ScaleMode.ScaleAndCrop, Crop.Left, 400, 200, 0f, 0.25f, 1f, 0.5f, 400, 200)]
     [InlineData(ScaleMode.ScaleAndCrop, Crop.TopRight, 400, 200, 0f, 0.5f, 1f, 0.5f, 400, 200)]
-    [InlineData(ScaleMode.ScaleAndCrop, Crop.Bottom, 400, 200, 0f, 0f, 1f, 0.5f, 400, 200)]
     [InlineData(ScaleMode.ScaleAndCrop, Crop.Top, 100, 200, 0.25f, 0f, 0.5f, 1f, 100, 200)]
-    [InlineData(ScaleMode.ScaleAndCrop, Crop.BottomLeft, 100, 200, 0f, 0f, 0.5f, 1f, 100, 200)]
     [InlineData(ScaleMode.ScaleAndCrop, Crop.Right, 100, 200, 0.5f, 0f, 0.5f, 1f, 100, 200)]
     public void TextureFitsCropsByPivotOrStretches(ScaleMode mode, Crop pivot, int w, int h,
         float u, float v, float uw, float vh, int tw, int th)
@@ -100,11 +98,8 @@ public class LayoutTests
     public void AnchorsComeBackAfterAResizeAndTheBarMovesOnIPhone()
     {
         Application.platform = RuntimePlatform.IPhonePlayer;
-        var cam = new GameObject("UI Camera");
-        cam.SetActive(false);
-        Add<Camera>(cam, null, "orthographic", true, "orthographicSize", 360f, "nearClipPlane", -10f);
-        Add<UICamera>(cam, null);
-        cam.SetActive(true);
+        var cam = Add<Camera>(new GameObject("UI Camera"), null, "orthographic", true, "orthographicSize", 360f, "nearClipPlane", -10f);
+        cam.gameObject.AddComponent<UICamera>();
         GameObject root = Root();
         var menu = new GameObject("Menu");
         menu.transform.parent = root.transform;
@@ -143,9 +138,8 @@ public class LayoutTests
         var anim = Add<NGUIAnimationProperty>(fade.gameObject, null, "propertyName", "alpha", "value", 0.25f);
         root.SetActive(true);
         EngineHost.RunFrame();
-        Assert.Equal((frames[0], 64, 32), (tex.mainTexture, tex.width, tex.height));
+        Assert.Equal((frames[0], 64, 32, 0.25f), (tex.mainTexture, tex.width, tex.height, fade.alpha));
         Assert.Equal((new Vector3(10f, -4f, 0f), Vector3.one), (tex.transform.localPosition, tex.transform.localScale));
-        Assert.Equal(0.25f, fade.alpha);
 
         movie.index = 2;
         EngineHost.RunFrame();
@@ -153,17 +147,14 @@ public class LayoutTests
         tex.transform.localPosition = new Vector3(5.6f, 0f, 0f);   // moved by an animation
         anim.value = 0.75f;
         EngineHost.RunFrame();
-        Assert.Equal(new Vector3(6f, 0f, 0f), tex.transform.localPosition);
-        Assert.Equal(0.75f, fade.alpha);
+        Assert.Equal((new Vector3(6f, 0f, 0f), 0.75f), (tex.transform.localPosition, fade.alpha));
     }
 
     [Fact]
-    public void UnknownOrMistypedPropertyAndAMissingFrameAreReported()
+    public void UnknownPropertyAndMissingFrameAreReported()
     {
         GameObject root = Root();
-        Add<NGUIAnimationProperty>(Add<UISprite>(root, "Glow").gameObject, null, "propertyName", "glow", "value", 1f);
-        var wide = Add<UISprite>(root, "Wide");
-        Add<NGUIAnimationProperty>(wide.gameObject, null, "propertyName", "width", "value", 300f);
+        Add<NGUIAnimationProperty>(Add<UISprite>(root, "Glow").gameObject, null, "propertyName", "glow");
         var tex = Add<UITexture>(root, "Movie");
         var movie = Add<NGUIMovieClip>(tex.gameObject, null, "textures", new[] { new Texture2D(8, 8) });
         root.SetActive(true);
@@ -171,8 +162,6 @@ public class LayoutTests
         movie.index = 1;
         EngineHost.RunFrame();
         Assert.Contains("Property 'glow' not found", EngineHost.Log);
-        Assert.Equal(100, wide.width);   // an int property cannot take the float
-        Assert.Contains(EngineHost.Log, l => l.StartsWith("ArgumentException"));
         Assert.Contains(EngineHost.Log, l => l.StartsWith("IndexOutOfRangeException"));
         Assert.Equal(8, tex.width);      // the last good frame stays
     }

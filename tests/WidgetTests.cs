@@ -23,17 +23,16 @@ public class WidgetTests
     static GameObject UiCamera(GameObject parent = null)
     {
         var go = new GameObject("UI Camera") { layer = UILayer };
-        go.transform.parent = parent == null ? null : parent.transform;
+        go.transform.parent = parent?.transform;
         Camera cam = go.AddComponent<Camera>();
-        cam.orthographic = true;
-        cam.orthographicSize = 360f;
-        cam.nearClipPlane = -10f;
-        cam.cullingMask = 1 << UILayer;
+        (cam.orthographic, cam.orthographicSize, cam.nearClipPlane, cam.cullingMask) = (true, 360f, -10f, 1 << UILayer);
         return go;
     }
 
-    // The main camera at the origin looking along z, and a label under the UI root following target.
-    static NGUIBillboard Billboard(Transform target, List<bool> changes, params object[] fields)
+    readonly List<bool> changes = new List<bool>();
+
+    // The main camera at the origin looking along z, and a label under the UI root following the target.
+    NGUIBillboard Billboard(Transform target, params object[] fields)
     {
         new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>().cullingMask = ~(1 << UILayer);
         var root = new GameObject("UI Root") { layer = UILayer };
@@ -45,9 +44,7 @@ public class WidgetTests
         go.AddComponent<UILabel>();
         go.AddComponent<BoxCollider>();
         var label = go.AddComponent<NGUIBillboard>();
-        label.target = target;
-        label.ignoreLayers = 1 << UILayer;
-        label.ignoreColliders = new List<Collider>();
+        (label.target, label.ignoreLayers, label.ignoreColliders) = (target, 1 << UILayer, new List<Collider>());
         for (int i = 0; i < fields.Length; i += 2) EngineHost.SetField(label, (string)fields[i], fields[i + 1]);
         label.OnVisibilityChanged += (sender, visible) => changes.Add(visible);
         go.SetActive(true);
@@ -59,18 +56,22 @@ public class WidgetTests
     static BoxCollider Box(string name, Vector3 at, Vector3 size)
     {
         var box = new GameObject(name).AddComponent<BoxCollider>();
-        box.transform.position = at;
-        box.size = size;
+        (box.transform.position, box.size) = (at, size);
         return box;
+    }
+
+    static Transform At(Vector3 p)
+    {
+        Transform t = new GameObject("Machine").transform;
+        t.position = p;
+        return t;
     }
 
     [Fact]
     public void LabelFollowsItsTargetHidesWhenBlockedOrOutOfRangeAndScales()
     {
-        var changes = new List<bool>();
-        Transform target = new GameObject("Machine").transform;
-        target.position = new Vector3(0f, 0f, 10f);
-        var label = Billboard(target, changes, "offset", new Vector3(0f, 20f, 0f), "minimumDistance", 5f, "maximumDistance", 25f);
+        Transform target = At(new Vector3(0f, 0f, 10f));
+        var label = Billboard(target, "offset", new Vector3(0f, 20f, 0f), "minimumDistance", 5f, "maximumDistance", 25f);
         EngineHost.RunFrame();
         Assert.True(Shown(label));
         Assert.Equal(new Vector3(0f, 20f, 10f), label.transform.localPosition);
@@ -107,9 +108,7 @@ public class WidgetTests
     [InlineData(0f, 0f, -10f, 5f, 25f, false, 1f)]   // behind the camera
     public void LabelShowsOnlyOnScreenAndWithinRange(float x, float y, float z, float min, float max, bool shown, float scale)
     {
-        Transform target = new GameObject("Machine").transform;
-        target.position = new Vector3(x, y, z);
-        var label = Billboard(target, new List<bool>(), "minimumDistance", min, "maximumDistance", max);
+        var label = Billboard(At(new Vector3(x, y, z)), "minimumDistance", min, "maximumDistance", max);
         EngineHost.RunFrame();
         Assert.Equal((shown, scale), (Shown(label), label.transform.localScale.x));
     }
@@ -121,7 +120,7 @@ public class WidgetTests
         Box("Glass", new Vector3(0f, 0f, 5f), new Vector3(10f, 10f, 1f)).isTrigger = true;
         Box("Back wall", new Vector3(0f, 0f, 20f), new Vector3(10f, 10f, 1f));
         Box("UI panel", new Vector3(0f, 0f, 6f), new Vector3(10f, 10f, 1f)).gameObject.layer = UILayer;
-        var label = Billboard(target, new List<bool>());
+        var label = Billboard(target);
         EngineHost.RunFrame();
         Assert.False(Shown(label));   // the target's own collider is in the way
         label.ignoreColliders.Add(target.GetComponent<Collider>());
@@ -140,10 +139,7 @@ public class WidgetTests
     {
         UICamera.currentScheme = UICamera.ControlScheme.Mouse;
         UICamera.hoveredObject = UICamera.selectedObject = null;
-        GameObject cam = UiCamera();
-        cam.SetActive(false);
-        cam.AddComponent<UICamera>();
-        cam.SetActive(true);
+        UiCamera().AddComponent<UICamera>();
         var link = Load<UIOpenUrlOnClick>("Link", "url", "http://127.0.0.1/offer");
         var go = new GameObject("Offer") { layer = UILayer };
         go.SetActive(false);
@@ -151,8 +147,7 @@ public class WidgetTests
         go.AddComponent<BoxCollider>().size = new Vector3(100f, 100f, 0f);
         var button = go.AddComponent<UIButtonCustom>();
         var proxy = go.AddComponent<NGUIEventProxy>();
-        proxy.target = link.gameObject;
-        proxy.onClick = true;
+        (proxy.target, proxy.onClick) = (link.gameObject, true);
         var events = new List<string>();
         proxy.OnPressEvent += pressed => events.Add("press " + pressed);
         proxy.OnClickEvent += () => events.Add("click");
@@ -170,12 +165,9 @@ public class WidgetTests
         go.SetActive(true);   // shown again with the mouse still over it
         Assert.Equal(UIButtonColor.State.Hover, button.state);
 
-        var field = new GameObject("Name");
-        field.SetActive(false);
-        var input = field.AddComponent<UIInput>();
+        var input = Load<UIInput>("Name");
         var form = Load<Form>("Form");
-        EngineHost.SetField(field.AddComponent<NGUIInputChangeProxy>(), "target", form.gameObject);
-        field.SetActive(true);
+        EngineHost.SetField(input.gameObject.AddComponent<NGUIInputChangeProxy>(), "target", form.gameObject);
         input.value = "Ana";
         Assert.Equal("Ana", form.entered);
     }
