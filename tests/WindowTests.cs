@@ -123,4 +123,30 @@ public class WindowTests
         Escape();
         Assert.True(EngineHost.QuitRequested);
     }
+
+    [Fact]
+    public void OnScreenBackButtonHidesThroughTheEnabledBackActionAndStaysOnlyOnIPhoneOrWhenKept()
+    {
+        var app = Make<AppLogic>("App");
+        UIAnimatedWindow menu = W("Menu"), list = W("List", true);
+        var disabled = list.gameObject.AddComponent<UIButtonBackAction>();
+        disabled.enabled = false;
+        EngineHost.SetField(list.gameObject.AddComponent<UIButtonBackAction>(), "windowToShow", menu);
+        GameObject Button()
+        {
+            var go = new GameObject("Back");
+            go.transform.parent = list.transform;
+            go.AddComponent<UIIosBackButton>();
+            EngineHost.RunFrame();
+            return go;
+        }
+        Assert.True(Button() == null);
+        app.keepBackButtons = true;
+        Assert.True(Button() != null);
+        app.keepBackButtons = false;
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        Button().SendMessage("OnClick");
+        EngineHost.RunSeconds(0.4f);
+        Assert.True(Hidden(list) && Shown(menu));
+    }
 }
