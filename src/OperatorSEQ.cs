@@ -1,8 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Xml.Serialization;
-using UnityEngine;
 
 /// <summary>
 /// True once its children have become true in their order and while they all stay true, like
@@ -10,28 +7,13 @@ using UnityEngine;
 /// until it is let go and becomes true again.
 /// </summary>
 [Serializable]
-public class OperatorSEQ : IEvaluable {
-
-	[SerializeField]
-	private List<IEvaluable> children = new List<IEvaluable>();
+public class OperatorSEQ : Operator {
 
 	private int reached = 0;		// How many children, from the first, became true in order.
 	private bool[] last;			// Each child's result at the previous evaluation.
 
-	#region Serialized Properties
-
-	[XmlElement(ElementName = "operator_and", Type = typeof(OperatorAND))]
-	[XmlElement(ElementName = "event_source", Type = typeof(InputEventSource))]
-	[XmlElement(ElementName = "operator_seq", Type = typeof(OperatorSEQ))]
-	[XmlElement(ElementName = "operator_or", Type = typeof(OperatorOR))]
-	public List<IEvaluable> Children
-	{ get { return children; } set { children = value; } }
-
-	#endregion
-
 	public override void Load () {
-		foreach (IEvaluable child in children)
-			child.Load();
+		base.Load();
 		reached = 0;
 		last = new bool[children.Count];
 	}

@@ -6,25 +6,14 @@ public class ScreenTests
 {
     public ScreenTests() { EngineHost.Reset(); }
 
-    // A scene object: its components added while inactive, inspector fields set, then woken.
-    static T Load<T>(string name, params object[] fields) where T : MonoBehaviour
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        T c = go.AddComponent<T>();
-        for (int i = 0; i < fields.Length; i += 2) EngineHost.SetField(c, (string)fields[i], fields[i + 1]);
-        go.SetActive(true);
-        return c;
-    }
-
     static T New<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }
 
     [Fact]
     public void PrizeOkButtonAppearsOnlyOnceTheRecoverBoxIsTicked()
     {
-        var check = Load<UIPrizeRecoverCheck>("Check", "check", New<UISprite>("Tick"));
+        var check = Scene.Load<UIPrizeRecoverCheck>("Check", "check", New<UISprite>("Tick"));
         Transform ok = new GameObject("Ok").transform;
-        var screen = Load<UIPrizeScreen>("Prize", "check", check, "okButton", ok);
+        var screen = Scene.Load<UIPrizeScreen>("Prize", "check", check, "okButton", ok);
         EngineHost.RunFrame();
 
         screen.Show();
@@ -47,22 +36,22 @@ public class ScreenTests
     [Fact]
     public void LinkOpensItsUrlAndAnEmptyOneNothing()
     {
-        Load<UIOpenUrlOnClick>("Web", "url", "http://127.0.0.1/app").SendMessage("OnClick");
-        Load<UIOpenUrlOnClick>("Empty", "url", "").SendMessage("OnClick");
-        Load<UIOpenUrlOnClick>("Unset").SendMessage("OnClick");
+        Scene.Load<UIOpenUrlOnClick>("Web", "url", "http://127.0.0.1/app").SendMessage("OnClick");
+        Scene.Load<UIOpenUrlOnClick>("Empty", "url", "").SendMessage("OnClick");
+        Scene.Load<UIOpenUrlOnClick>("Unset").SendMessage("OnClick");
         Assert.Equal(new[] { "OpenURL: http://127.0.0.1/app" }, EngineHost.Log);
     }
 
     static UIContact Contact(out GameObject button, bool hideButtons = false)
     {
-        Load<AppLogic>("AppLogic", "hideArrangeButtons", hideButtons);
+        Scene.Load<AppLogic>("AppLogic", "hideArrangeButtons", hideButtons);
         var info = new ContactInfo();
         EngineHost.SetField(info, "name", "Ana Ruiz");
         EngineHost.SetField(info, "mail", "ana@example.com");
         EngineHost.SetField(info, "phone", "+34 600 000 000");
         EngineHost.SetField(info, "photo", new Texture2D(4, 4));
         button = new GameObject("Arrange");
-        return Load<UIContact>("Contact", "info", info, "nameLabel", New<UILabel>("Name"), "phoneLabel", New<UILabel>("Phone"),
+        return Scene.Load<UIContact>("Contact", "info", info, "nameLabel", New<UILabel>("Name"), "phoneLabel", New<UILabel>("Phone"),
             "mailLabel", New<UILabel>("Mail"), "photo", New<UITexture>("Photo"), "arrangeMeeting", button);
     }
 

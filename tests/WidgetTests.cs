@@ -9,17 +9,6 @@ public class WidgetTests
 
     public WidgetTests() { EngineHost.Reset(); }
 
-    // A scene object: its component added while inactive, inspector fields set, then woken.
-    static T Load<T>(string name, params object[] fields) where T : Component
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        T c = go.AddComponent<T>();
-        for (int i = 0; i < fields.Length; i += 2) EngineHost.SetField(c, (string)fields[i], fields[i + 1]);
-        go.SetActive(true);
-        return c;
-    }
-
     static GameObject UiCamera(GameObject parent = null)
     {
         var go = new GameObject("UI Camera") { layer = UILayer };
@@ -140,7 +129,7 @@ public class WidgetTests
         UICamera.currentScheme = UICamera.ControlScheme.Mouse;
         UICamera.hoveredObject = UICamera.selectedObject = null;
         UiCamera().AddComponent<UICamera>();
-        var link = Load<UIOpenUrlOnClick>("Link", "url", "http://127.0.0.1/offer");
+        var link = Scene.Load<UIOpenUrlOnClick>("Link", "url", "http://127.0.0.1/offer");
         var go = new GameObject("Offer") { layer = UILayer };
         go.SetActive(false);
         go.AddComponent<UISprite>();
@@ -165,8 +154,8 @@ public class WidgetTests
         go.SetActive(true);   // shown again with the mouse still over it
         Assert.Equal(UIButtonColor.State.Hover, button.state);
 
-        var input = Load<UIInput>("Name");
-        var form = Load<Form>("Form");
+        var input = Scene.Load<UIInput>("Name");
+        var form = Scene.Load<Form>("Form");
         EngineHost.SetField(input.gameObject.AddComponent<NGUIInputChangeProxy>(), "target", form.gameObject);
         input.value = "Ana";
         Assert.Equal("Ana", form.entered);
@@ -193,8 +182,8 @@ public class WidgetTests
     [InlineData(false)]
     public void EachSwitchGatesItsForwardingWhileEveryEventIsRaised(bool on)
     {
-        var target = Load<NGUIEventProxy>("Target");
-        var proxy = Load<NGUIEventProxy>("Proxy", "target", target.gameObject);
+        var target = Scene.Load<NGUIEventProxy>("Target");
+        var proxy = Scene.Load<NGUIEventProxy>("Proxy", "target", target.gameObject);
         List<string> raised = Listen(proxy), forwarded = Listen(target);
         object[] messages = { "OnHover", true, "OnPress", false, "OnClick", null, "OnDoubleClick", null, "OnSelect", true,
             "OnDrag", new Vector2(2f, 3f), "OnDrop", new GameObject("Ball"), "OnTooltip", true, "OnScroll", 2f, "OnKey", KeyCode.Escape };
@@ -218,7 +207,7 @@ public class WidgetTests
     [InlineData(UICamera.ControlScheme.Touch, true, true, UIButtonColor.State.Normal)]
     public void ReenabledButtonTakesTheStateOfTheInputScheme(UICamera.ControlScheme scheme, bool hovered, bool selected, UIButtonColor.State state)
     {
-        var button = Load<UIButtonCustom>("Button");
+        var button = Scene.Load<UIButtonCustom>("Button");
         button.gameObject.SetActive(false);
         UICamera.currentScheme = scheme;
         UICamera.hoveredObject = hovered ? button.gameObject : null;

@@ -7,18 +7,7 @@ public class WindowTests
 {
     public WindowTests() { EngineHost.Reset(); }
 
-    // As a scene holds it: the fields are set before the object wakes.
-    static T Make<T>(string name, params object[] fields) where T : Component
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        var c = go.AddComponent<T>();
-        for (int i = 0; i < fields.Length; i += 2) EngineHost.SetField(c, (string)fields[i], fields[i + 1]);
-        go.SetActive(true);
-        return c;
-    }
-
-    static UIAnimatedWindow W(string name, bool visible = false) { return Make<UIAnimatedWindow>(name, "startVisible", visible); }
+    static UIAnimatedWindow W(string name, bool visible = false) { return Scene.Load<UIAnimatedWindow>(name, "startVisible", visible); }
     static bool Shown(UIAnimatedWindow w) { return w.IsVisible && !w.IsAnimating && w.transform.localScale == Vector3.one; }
     static bool Hidden(UIAnimatedWindow w) { return !w.IsVisible && !w.IsAnimating && w.transform.localScale.x < 0.001f; }
     static void Escape() { Input.SetKeyUp(KeyCode.Escape); EngineHost.RunFrame(); }
@@ -70,14 +59,14 @@ public class WindowTests
         EngineHost.RunFrame();
         Assert.True(Shown(menu) && Hidden(list) && Hidden(detail));
 
-        Make<UIButtonNavigate>("ToList", "windowToShow", list, "windowToHide", menu).SendMessage("OnClick");
+        Scene.Load<UIButtonNavigate>("ToList", "windowToShow", list, "windowToHide", menu).SendMessage("OnClick");
         Assert.Equal(new[] { "hiding" }, events);
         Assert.True(menu.IsAnimating && list.IsVisible);
         EngineHost.RunSeconds(0.4f);
         Assert.Equal(new[] { "hiding", "hidden", "list shown" }, events);
         Assert.True(Hidden(menu) && Shown(list));
 
-        Make<UIButtonNavigateExtended>("ToDetail", "windowToShow", detail, "windowToHide", list,
+        Scene.Load<UIButtonNavigateExtended>("ToDetail", "windowToShow", detail, "windowToHide", list,
             "backActionToEnable", detailBack, "backActionToDisable", listBack).SendMessage("OnClick");
         EngineHost.RunSeconds(0.4f);
         Assert.True(Hidden(list) && Shown(detail) && detailBack.enabled && !listBack.enabled);
@@ -88,11 +77,11 @@ public class WindowTests
 
         // An AR entry sets where the AR window's back action returns.
         Camera Cam(string n) { return new GameObject(n).AddComponent<Camera>(); }
-        var ar = Make<UIAR>("AR", "arCamera", Cam("ARCam"), "nguiCamera", Cam("UICam"),
+        var ar = Scene.Load<UIAR>("AR", "arCamera", Cam("ARCam"), "nguiCamera", Cam("UICam"),
             "behaviour", new GameObject("QCAR").AddComponent<QCARBehaviour>(),
             "arUiCamera", new GameObject("ARUI", typeof(Camera)).AddComponent<UICamera>(),
             "trackables", new List<BaseTrackableHandler>());
-        Make<UIARToggle>("ARFromDetail", "uiAr", ar, "returnWindow", detail).SendMessage("OnClick");
+        Scene.Load<UIARToggle>("ARFromDetail", "uiAr", ar, "returnWindow", detail).SendMessage("OnClick");
         EngineHost.RunFrame();
         list.Hide(0f, 0f);
         ar.GetComponent<UIAnimatedWindow>().Show(0f, 0f);
@@ -106,7 +95,7 @@ public class WindowTests
     {
         var menu = W("Menu");
         menu.gameObject.AddComponent<UIButtonExitAction>();
-        var lives = Make<UILivesScreen>("Lives");
+        var lives = Scene.Load<UILivesScreen>("Lives");
         EngineHost.RunFrame();
         Escape();
         Assert.False(EngineHost.QuitRequested);
@@ -127,7 +116,7 @@ public class WindowTests
     [Fact]
     public void OnScreenBackButtonHidesThroughTheEnabledBackActionAndStaysOnlyOnIPhoneOrWhenKept()
     {
-        var app = Make<AppLogic>("App");
+        var app = Scene.Load<AppLogic>("App");
         UIAnimatedWindow menu = W("Menu"), list = W("List", true);
         var disabled = list.gameObject.AddComponent<UIButtonBackAction>();
         disabled.enabled = false;
