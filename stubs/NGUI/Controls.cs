@@ -132,6 +132,5 @@ public class UIForwardEvents : MonoBehaviour
     public bool onSelect = false;
     public bool onDrag = false;
     public bool onDrop = false;
-    public bool onSubmit = false;
     public bool onScroll = false;
 }

@@ -52,7 +52,6 @@ namespace UnityEngine
         public Vector3 ScreenToViewportPoint(Vector3 s) =>
             new Vector3(pixelWidth > 0 ? (s.x - pixelRect.x) / pixelWidth : 0, pixelHeight > 0 ? (s.y - pixelRect.y) / pixelHeight : 0, s.z);
         public Vector3 WorldToScreenPoint(Vector3 p) => ViewportToScreenPoint(WorldToViewportPoint(p));
-        public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(ScreenToViewportPoint(s));
         public Ray ViewportPointToRay(Vector3 v)
         {
             Vector3 near = ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane));

@@ -36,10 +36,8 @@ namespace UnityEngine
         public static void RunFrame()
         {
             frame++;
-            Time.deltaTime = Step * Time.timeScale;
-            Time.unscaledDeltaTime = Step;
+            Time.deltaTime = Step;
             time += Time.deltaTime;
-            Time.unscaledTime += Step;
             GUI.BeginFrame();
 
             bool any;

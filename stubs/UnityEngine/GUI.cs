@@ -13,7 +13,6 @@ namespace UnityEngine
         public static Event current { get; set; }
         public EventType type;
         public Vector2 mousePosition;
-        public KeyCode keyCode;
         public void Use() => type = EventType.Used;
     }
 
@@ -35,7 +34,6 @@ namespace UnityEngine
             string[] lines = (content?.text ?? "").Split('\n');
             return new Vector2(lines.Max(l => l.Length) * 7f, lines.Length * 16f);
         }
-        public float CalcHeight(GUIContent content, float width) => CalcSize(content).y;
     }
 
     public class GUISkin : Object
@@ -76,7 +74,7 @@ namespace UnityEngine
 
     public static class GL
     {
-        public const int LINES = 1, TRIANGLES = 4, QUADS = 7;
+        public const int QUADS = 7;
 
         public sealed class Quad
         {
@@ -104,9 +102,5 @@ namespace UnityEngine
             mode = -1;
             vertices.Clear();
         }
-        public static void PushMatrix() { }
-        public static void PopMatrix() { }
-        public static void LoadOrtho() { }
-        public static void LoadPixelMatrix() { }
     }
 }

@@ -7,11 +7,8 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -23,7 +20,6 @@ namespace UnityEngine
         private static Touch[] frameTouches = new Touch[0];
 
         public static Vector3 mousePosition { get; set; }
-        public static bool multiTouchEnabled = true;
 
         // Host side: held state lasts until changed; down/up and touches last for the next frame only.
         public static void SetKey(KeyCode key, bool isHeld)
@@ -51,18 +47,12 @@ namespace UnityEngine
         public static void SetTouches(params Touch[] touches) => frameTouches = touches ?? new Touch[0];
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-        public static bool anyKey => held.Count > 0 || buttons[0] || buttons[1] || buttons[2];
-        public static bool anyKeyDown => down.Count > 0 || buttonsDown[0] || buttonsDown[1] || buttonsDown[2];
         public static bool GetMouseButton(int button) => buttons[button];
-        public static bool GetMouseButtonDown(int button) => buttonsDown[button];
         public static bool GetMouseButtonUp(int button) => buttonsUp[button];
         public static float GetAxis(string name) => axes.TryGetValue(name, out float v) ? v : 0f;
-        public static float GetAxisRaw(string name) => GetAxis(name);
         public static int touchCount => frameTouches.Length;
         public static Touch[] touches => (Touch[])frameTouches.Clone();
-        public static Touch GetTouch(int index) => frameTouches[index];
 
         internal static void EndFrame()
         {

@@ -11,12 +11,9 @@ namespace UnityEngine
         public HideFlags hideFlags;
 
         public virtual string name { get => objectName; set => objectName = value; }
-        public int GetInstanceID() => id;
 
         public static void Destroy(Object obj) => EngineHost.ScheduleDestroy(obj, 0f);
         public static void Destroy(Object obj, float t) => EngineHost.ScheduleDestroy(obj, t);
-        public static void DestroyImmediate(Object obj) => EngineHost.DestroyNow(obj);
-        public static void DontDestroyOnLoad(Object obj) { }
 
         public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
         public static bool operator ==(Object a, Object b)

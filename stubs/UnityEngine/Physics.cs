@@ -19,7 +19,7 @@ namespace UnityEngine
 
     public class CharacterController : Collider
     {
-        public float radius = 0.5f, height = 2f;
+        public float height = 2f;
         public CollisionFlags Move(Vector3 motion)
         {
             transform.position += motion;

@@ -10,13 +10,8 @@ namespace UnityEngine
     {
         public static float time => (float)EngineHost.time;
         public static float deltaTime { get; internal set; }
-        public static float unscaledTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
-        public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time;
         public static int frameCount => EngineHost.frame;
-        public static float timeScale = 1f;
-        internal static void Reset() { deltaTime = unscaledTime = unscaledDeltaTime = 0; timeScale = 1f; }
+        internal static void Reset() { deltaTime = 0; }
     }
 
     public static class Screen
@@ -25,7 +20,6 @@ namespace UnityEngine
         public static int height { get; private set; } = 720;
         public static bool fullScreen;
         public static bool showCursor = true;
-        public static float dpi => 96f;
         public static void SetResolution(int w, int h, bool full)
         {
             width = w;
@@ -46,8 +40,6 @@ namespace UnityEngine
         private static string dataPath;
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
         public static bool isPlaying = true;
-        public static bool isEditor => platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.WindowsEditor;
-        public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
         public static bool runInBackground;
         public static int targetFrameRate = -1;
 
@@ -77,8 +69,6 @@ namespace UnityEngine
         // Stable on one machine: a hash of its name.
         public static string deviceUniqueIdentifier { get; } =
             Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(Environment.MachineName))).ToLowerInvariant();
-        public static string deviceModel => Environment.OSVersion.ToString();
-        public static string operatingSystem => Environment.OSVersion.ToString();
     }
 
     public static class QualitySettings
@@ -100,7 +90,6 @@ namespace UnityEngine
         public static void LogError(object message) => Write("Error: ", message);
         public static void LogError(object message, Object context) => Write("Error: ", message);
         public static void LogException(Exception e) => EngineHost.LogException(e);
-        public static bool isDebugBuild => true;
 
         // The log keeps the message itself; the console shows its level.
         private static void Write(string level, object message)

@@ -35,7 +35,6 @@ namespace UnityEngine
         public bool isDone => done;
         public string error => done ? failure : null;
         public float progress => done ? 1f : expected > 0 ? (float)Interlocked.Read(ref received) / expected : 0f;
-        public int bytesDownloaded => (int)Interlocked.Read(ref received);
         public byte[] bytes => done ? data : new byte[0];
         public string text => Decode(bytes);
         public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
@@ -54,7 +53,6 @@ namespace UnityEngine
         }
 
         public static string UnEscapeURL(string s) => WebUtility.UrlDecode(s);
-        public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
 
         private async Task Fetch(byte[] postData, Dictionary<string, string> headers)
         {
