@@ -57,7 +57,8 @@ public static class Scene
 		UIAnimatedWindow viewer = Window<UIAnimatedWindow>("Viewer3D", uiRoot);
 		Add<AppLoader>(Root("AppLoader"), "windows", Windows, "mainMenu", MainMenu);
 
-		// Back actions: Escape returns to the main menu; the sub-screens of the game just close.
+		// Back actions: Escape returns to the main menu; on a sub-screen of the game the game's own
+		// back action reacts too, so the sub-screen and the game close together.
 		UIButtonBackAction contactsBack = Add<UIButtonBackAction>(contacts.gameObject, "windowToShow", MainMenu);
 		UIButtonBackAction contactsBackTo3D = Add<UIButtonBackAction>(contacts.gameObject, "windowToShow", viewer, "enabled", false);
 		UIGameBackButtonAction gameBack = Add<UIGameBackButtonAction>(game.gameObject, "windowToShow", MainMenu);
@@ -96,6 +97,8 @@ public static class Scene
 		// Shown once the slot machine is centred.
 		playButton.SetActive(false);
 		UIGame uiGame = Add<UIGame>(hud, "sprites", lives, "playButton", playButton);
+		// Each entry to the game hides the play button until the slot machine is centred again.
+		ButtonMessages.Add((gameButton, hud, "HidePlayButton"));
 		UILabel dateTitle = Text("DateTitle", g, "");
 		UILabel dateLabel = Text("DateLabel", g, "");
 		GameObject slots = Child("SlotMachine", g);

@@ -394,8 +394,8 @@ public class GameController : MonoBehaviour
 
     void Update()
     {
-        // While AR runs, any tap or click refocuses immediately and restarts the 10-second focus timer.
-        if(arStarted && (Input.GetMouseButtonUp(0) || (Input.touchCount > 0 && Input.touches[0].phase == TouchPhase.Ended)))
+        // Any tap or click refocuses immediately and restarts the 10-second focus timer.
+        if(Input.GetMouseButtonUp(0) || (Input.touchCount > 0 && Input.touches[0].phase == TouchPhase.Ended))
         {
             CancelInvoke("Focus");
             InvokeRepeating("Focus", 0.0000001f, 10);

@@ -215,7 +215,6 @@ public class GameTests
     public void CameraFocusesAtOnceEvery10SecondsAndOnTapsWhileARRuns()
     {
         BuildGame();
-        Input.SetMouseButtonUp(0);
         EngineHost.RunSeconds(11f);
         Assert.Equal(0, Count(Focus));
 
@@ -239,8 +238,6 @@ public class GameTests
         Assert.Equal(5, Count(Focus));
 
         controller.StopAR();
-        EngineHost.RunSeconds(1f);
-        Input.SetMouseButtonUp(0);
         EngineHost.RunSeconds(25f);
         Assert.Equal(5, Count(Focus));
     }
