@@ -114,5 +114,7 @@ public class GridTests
         window.SetActive(false);
         window.SetActive(true);
         Assert.Equal((Vector3.zero, Vector2.zero), (scroll.transform.localPosition, scroll.GetComponent<UIPanel>().clipOffset));
+        EngineHost.RunSeconds(0.5f);
+        Assert.Equal((0f, 1f), (left.alpha, right.alpha));
     }
 }

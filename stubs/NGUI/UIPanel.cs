@@ -123,6 +123,9 @@ public class UICenterOnChild : MonoBehaviour
         Recenter();
     }
 
+    /// <summary>Shown again, it follows the view's position anew.</summary>
+    void OnEnable() { Recenter(); }
+
     public void Recenter()
     {
         if (mScrollView == null) return;
