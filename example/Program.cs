@@ -16,7 +16,6 @@ public static class Program
 		"key KEY              press and release a key, e.g. key Escape (back)\n" +
 		"drag NAME DX DY      drag on an object, e.g. drag OrbitCollider 100 0\n" +
 		"track NAME STATUS    what the camera sees of a target: NOT_FOUND, DETECTED, TRACKED, EXTENDED_TRACKED\n" +
-		"send NAME METHOD     call a public method on the object's components\n" +
 		"wait SECONDS         let time pass (a spin takes 3 s)\n" +
 		"quit";
 
@@ -89,20 +88,6 @@ public static class Program
 				TrackableBehaviour target = Find(words[1]).GetComponent<TrackableBehaviour>();
 				if (!target.SetStatus((TrackableBehaviour.Status)Enum.Parse(typeof(TrackableBehaviour.Status), words[2], true)))
 					Console.WriteLine("  (the camera is off: nothing seen)");
-				return 1f;
-			case "send":
-				bool called = false;
-				foreach (MonoBehaviour c in Find(words[1]).GetComponents<MonoBehaviour>())
-				{
-					MethodInfo m = c.GetType().GetMethod(words[2], BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
-					if (m != null)
-					{
-						m.Invoke(c, null);
-						called = true;
-					}
-				}
-				if (!called)
-					throw new Exception("no public method " + words[2] + " on " + words[1]);
 				return 1f;
 			case "wait":
 				return Number(words[1]);

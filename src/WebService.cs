@@ -8,8 +8,7 @@ using UnityEngine;
 /// yyyy-MM-dd HH:mm:ss, the prize calls a prize number (-1 for none), getUserLifeCount a count.
 /// A failed request or an answer that does not parse is logged and notifies nobody.
 /// </summary>
-public class WebService : WebServiceFacade
-{
+public class WebService : WebServiceFacade {
     /// <summary>
     /// The format getDate answers in, read invariantly so the device's culture does not matter.
     /// </summary>
@@ -17,7 +16,7 @@ public class WebService : WebServiceFacade
 
     #region implemented abstract members of WebServiceFacade
 
-    public override void GetDate()
+    public override void GetDate ()
     {
         Request("getDate", null, response =>
             {
@@ -29,22 +28,22 @@ public class WebService : WebServiceFacade
             });
     }
 
-    public override void HasPendingPrize(string userId)
+    public override void HasPendingPrize (string userId)
     {
         Request("hasPendingPrize", userId, response => ParseInt("hasPendingPrize", response, n => NotifyPendingPrizeRecovered((GameController.Prize)n)));
     }
 
-    public override void RecoverPendingPrize(string userId)
+    public override void RecoverPendingPrize (string userId)
     {
         Request("recoverPendingPrize", userId, response => ParseInt("recoverPendingPrize", response, n => NotifyPendingPrizeRecovered((GameController.Prize)n)));
     }
 
-    public override void GetUserLifeCount(string userId)
+    public override void GetUserLifeCount (string userId)
     {
         Request("getUserLifeCount", userId, response => ParseInt("getUserLifeCount", response, NotifyUserLifeCountRecovered));
     }
 
-    public override void IsWinningPlay(string userId)
+    public override void IsWinningPlay (string userId)
     {
         Request("isWinningPlay", userId, response => ParseInt("isWinningPlay", response, n => NotifyIsWinningPlayRecovered((GameController.Prize)n)));
     }
@@ -56,7 +55,7 @@ public class WebService : WebServiceFacade
     /// <summary>
     /// The address is read on every call, so Config.SetVar takes effect on the next request.
     /// </summary>
-    private void Request(string method, string userId, Action<string> onAnswer)
+    private void Request (string method, string userId, Action<string> onAnswer)
     {
         string url = (string)Config.Var("serviceUrl") + "service.php?method=" + method;
         if (userId != null)
@@ -68,7 +67,7 @@ public class WebService : WebServiceFacade
         get.Start(false);
     }
 
-    private static void ParseInt(string method, string response, Action<int> notify)
+    private static void ParseInt (string method, string response, Action<int> notify)
     {
         int n;
         if (int.TryParse(response, NumberStyles.Integer, CultureInfo.InvariantCulture, out n))
@@ -77,7 +76,7 @@ public class WebService : WebServiceFacade
             BadAnswer(method, response);
     }
 
-    private static void BadAnswer(string method, string response)
+    private static void BadAnswer (string method, string response)
     {
         Debug.LogError("WebService: " + method + " gave an answer that does not parse: '" + response + "'");
     }

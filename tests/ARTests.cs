@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 10 (the AR view) and 12 (Vuforia components).
+// The AR view and the Vuforia components.
 public class ARTests
 {
     Camera arCamera, nguiCamera;

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Job 3: the config file in the data folder.
+// The config file in the data folder.
 public class ConfigTests : IDisposable
 {
     readonly string dir = Path.Combine(Path.GetTempPath(), "ConfigTests" + Guid.NewGuid().ToString("N"));

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Arr = UIGrid.Arrangement;
 
-// Jobs 20 (grids) and 21 (scroll pages).
+// Grids and scroll pages.
 public class GridTests
 {
     public GridTests() { EngineHost.Reset(); }
@@ -79,6 +79,25 @@ public class GridTests
         EngineHost.RunFrame();
         string Cells(UIGrid g) => string.Join(" ", Items(g).Select(t => (t.localPosition.x + 0f) + "," + (t.localPosition.y + 0f)));
         Assert.Equal((expected, expected), (Cells(grid), Cells(anim)));
+    }
+
+    [Theory]
+    [InlineData(UIWidget.Pivot.Left, 1)]
+    [InlineData(UIWidget.Pivot.Right, -1)]
+    public void VerticalGridSpacesRowsByCellHeight(UIWidget.Pivot pivot, int side)
+    {
+        var grid = new GameObject("Grid").AddComponent<NGUIGridAdvanced>();
+        grid.arrangement = UIGrid.Arrangement.Vertical;
+        grid.maxPerLine = 3;
+        grid.pivot = pivot;
+        grid.cellWidth = 200;
+        grid.cellHeight = 50;
+        for (int i = 0; i < 6; i++)
+            new GameObject("Cell" + i).transform.parent = grid.transform;
+        EngineHost.RunFrame();
+        var cells = Enumerable.Range(0, 6).Select(i => grid.transform.GetChild(i).localPosition);
+        Assert.Equal(new[] { -50f, 0f, 50f, -50f, 0f, 50f }, cells.Select(p => p.y));
+        Assert.Equal(new[] { 0f, 0f, 0f, 200f * side, 200f * side, 200f * side }, cells.Select(p => p.x));
     }
 
     [Fact]

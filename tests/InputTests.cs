@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 17 (camera controllers on the shipped input axes) and 16 (the 3D view).
+// Camera controllers on the shipped input axes, and the 3D view.
 public class InputTests
 {
     public InputTests() { EngineHost.Reset(); }

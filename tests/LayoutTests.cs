@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using Crop = StretchTexture.CropPivots;
 
-// Jobs 18 (screen fit) and 19 (layout upkeep).
+// Screen fit and layout upkeep.
 public class LayoutTests
 {
     public LayoutTests() { EngineHost.Reset(); }

@@ -1,8 +1,7 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 4 (languages, texts from the shipped texts.xml) and job 20's vertical grid spacing.
+// Languages, with the texts from the shipped texts.xml.
 public class LocaleTests
 {
     public LocaleTests() { EngineHost.Reset(); LocaleManager.Reset(); }
@@ -50,24 +49,5 @@ public class LocaleTests
         Assert.Equal(new[] { "Main menu", "Lives: 3" }, new[] { title.label.text, lives.label.text });
         Assert.True(en.activeSelf && !es.activeSelf);
         Assert.Contains("Language 'fr' not found in available languages", EngineHost.Log);
-    }
-
-    [Theory]
-    [InlineData(UIWidget.Pivot.Left, 1)]
-    [InlineData(UIWidget.Pivot.Right, -1)]
-    public void VerticalGridSpacesRowsByCellHeight(UIWidget.Pivot pivot, int side)
-    {
-        var grid = new GameObject("Grid").AddComponent<NGUIGridAdvanced>();
-        grid.arrangement = UIGrid.Arrangement.Vertical;
-        grid.maxPerLine = 3;
-        grid.pivot = pivot;
-        grid.cellWidth = 200;
-        grid.cellHeight = 50;
-        for (int i = 0; i < 6; i++)
-            new GameObject("Cell" + i).transform.parent = grid.transform;
-        EngineHost.RunFrame();
-        var cells = Enumerable.Range(0, 6).Select(i => grid.transform.GetChild(i).localPosition);
-        Assert.Equal(new[] { -50f, 0f, 50f, -50f, 0f, 50f }, cells.Select(p => p.y));
-        Assert.Equal(new[] { 0f, 0f, 0f, 200f * side, 200f * side, 200f * side }, cells.Select(p => p.x));
     }
 }

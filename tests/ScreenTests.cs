@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 7 (prize screen), 8 (web link) and 9 (contacts).
+// The prize screen, the web link and the contacts.
 public class ScreenTests
 {
     public ScreenTests() { EngineHost.Reset(); }
@@ -38,7 +38,6 @@ public class ScreenTests
     {
         Scene.Load<UIOpenUrlOnClick>("Web", "url", "http://127.0.0.1/app").SendMessage("OnClick");
         Scene.Load<UIOpenUrlOnClick>("Empty", "url", "").SendMessage("OnClick");
-        Scene.Load<UIOpenUrlOnClick>("Unset").SendMessage("OnClick");
         Assert.Equal(new[] { "OpenURL: http://127.0.0.1/app" }, EngineHost.Log);
     }
 

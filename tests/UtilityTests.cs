@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 using YoutubeExtractor;
 
-// Jobs 5 (plural formatting), 25 (object files) and 26 (web page helpers).
+// Plural formatting, object files and web page helpers.
 public class UtilityTests
 {
     public UtilityTests() { EngineHost.Reset(); }

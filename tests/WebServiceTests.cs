@@ -5,7 +5,7 @@ using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
-// Job 14: the prize game through WebService against the game server's stand-in.
+// The prize game through WebService against the game server's stand-in.
 public class WebServiceTests : IDisposable
 {
     GameServer server;

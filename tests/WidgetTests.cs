@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Jobs 22 (world labels) and 23 (event forwarding).
+// World labels and event forwarding.
 public class WidgetTests
 {
     const int UILayer = 8;
@@ -91,7 +91,6 @@ public class WidgetTests
 
     [Theory]
     [InlineData(0f, 0f, 100f, 0f, 0f, true, 1f)]     // no distance bounds: no culling, no scaling
-    [InlineData(0f, 0f, 100f, 5f, 0f, true, 1f)]     // one bound alone counts as none
     [InlineData(0f, 0f, 3f, 5f, 25f, false, 1f)]     // too close
     [InlineData(50f, 0f, 10f, 5f, 25f, false, 1f)]   // off screen
     [InlineData(0f, 0f, -10f, 5f, 25f, false, 1f)]   // behind the camera

@@ -1,4 +1,4 @@
-// Stand-in for HOTween (Holoville.HOTween): tweens that move float, Vector3 or Color fields and properties over the frames,
+// Stand-in for HOTween (Holoville.HOTween): tweens that move float or Vector3 fields and properties over the frames,
 // run by a hidden driver behaviour on a GameObject the stand-in creates; each eases out quadratically, as HOTween does by default.
 using System;
 using System.Collections.Generic;
@@ -25,8 +25,6 @@ namespace Holoville.HOTween
         internal float duration, elapsed;
         internal readonly List<Action<float>> setters = new List<Action<float>>();
 
-        public bool isComplete { get; internal set; }
-
         /// <summary>Advances the tween; false once it is done or its target is gone.</summary>
         internal bool Step(float dt)
         {
@@ -36,8 +34,7 @@ namespace Holoville.HOTween
             float t = duration > 0f ? Mathf.Clamp01(elapsed / duration) : 1f;
             float k = 1f - (1f - t) * (1f - t);
             foreach (var set in setters) set(k);
-            isComplete = t >= 1f;
-            return !isComplete;
+            return t < 1f;
         }
     }
 
@@ -76,11 +73,6 @@ namespace Holoville.HOTween
             {
                 Vector3 v1 = (Vector3)end;
                 return k => set(v0 + (v1 - v0) * k);
-            }
-            if (from is Color c0)
-            {
-                Color c1 = (Color)end;
-                return k => set(c0 + (c1 - c0) * k);
             }
             throw new ArgumentException("HOTween: cannot tween " + name + " of type " + from.GetType().Name);
         }

@@ -1,23 +1,13 @@
 // Stand-in for NGUI: UIButtonColor, UIButton, UIInput and UIForwardEvents (button states, text input, event forwarding switches).
 using UnityEngine;
 
-/// <summary>Tints the tween target's widget for each state, fading over duration unless instant.</summary>
+/// <summary>Keeps the button's state: normal, hover, pressed or disabled.</summary>
 public class UIButtonColor : MonoBehaviour
 {
     public enum State { Normal, Hover, Pressed, Disabled }
 
-    public GameObject tweenTarget;
-    public Color hover = new Color(0.9f, 0.9f, 0.9f, 1f);
-    public Color pressed = new Color(0.7f, 0.7f, 0.7f, 1f);
-    public Color disabledColor = Color.grey;
-    public float duration = 0.2f;
-
     protected bool mInitDone = false;
     protected State mState = State.Normal;
-    protected Color mDefaultColor = Color.white;
-    private UIWidget mWidget;
-    private Color mFrom, mTo;
-    private float mFade = 1f;
 
     public State state { get { return mState; } set { SetState(value, false); } }
     public virtual bool isEnabled { get { return enabled; } set { enabled = value; } }
@@ -30,9 +20,6 @@ public class UIButtonColor : MonoBehaviour
     protected virtual void OnInit()
     {
         mInitDone = true;
-        if (tweenTarget == null) tweenTarget = gameObject;
-        mWidget = tweenTarget.GetComponent<UIWidget>();
-        if (mWidget != null) mDefaultColor = mWidget.color;
     }
 
     protected virtual void OnEnable()
@@ -59,18 +46,6 @@ public class UIButtonColor : MonoBehaviour
     {
         if (!mInitDone) OnInit();
         mState = state;
-        if (mWidget == null) return;
-        mFrom = mWidget.color;
-        mTo = state == State.Hover ? hover : state == State.Pressed ? pressed : state == State.Disabled ? disabledColor : mDefaultColor;
-        mFade = instant || duration <= 0f ? 1f : 0f;
-        if (mFade >= 1f) mWidget.color = mTo;
-    }
-
-    protected virtual void Update()
-    {
-        if (mFade >= 1f || mWidget == null) return;
-        mFade = Mathf.Min(1f, mFade + Time.deltaTime / duration);
-        mWidget.color = Color.Lerp(mFrom, mTo, mFade);
     }
 }
 

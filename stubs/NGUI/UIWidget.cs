@@ -14,7 +14,6 @@ public class UIWidget : MonoBehaviour
     public float alpha { get { return mColor.a; } set { mColor.a = value; } }
     public int width { get { return mWidth; } set { mWidth = value; OnResize(); } }
     public int height { get { return mHeight; } set { mHeight = value; OnResize(); } }
-    public Pivot pivot { get { return mPivot; } set { mPivot = value; } }
     public Transform cachedTransform { get { return transform; } }
 
     /// <summary>(0,0) for the bottom left corner, (1,1) for the top right.</summary>

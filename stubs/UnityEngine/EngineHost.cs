@@ -13,7 +13,6 @@ namespace UnityEngine
         private const float DefaultStep = 1f / 30f;
         public static float Step = DefaultStep;
         public static readonly List<string> Log = new List<string>();
-        public static bool Echo;
         public static bool QuitRequested { get; internal set; }
         public static event Action Resetting; // the other stand-ins drop their scene state here
 
@@ -49,7 +48,7 @@ namespace UnityEngine
                     if (!mb.awake || mb.started || !Live(mb)) continue;
                     mb.started = any = true;
                     if (Call(mb, "Start", false, null, out object result) && result is IEnumerator routine)
-                        StartCoroutine(mb, routine, "Start");
+                        StartCoroutine(mb, routine);
                 }
             } while (any);
 
@@ -209,14 +208,13 @@ namespace UnityEngine
         internal static void Write(string line)
         {
             Log.Add(line);
-            if (Echo) Console.WriteLine(line);
         }
 
         #endregion
 
         #region Coroutines and invokes
 
-        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
         {
             if (routine == null) return null;
             if (mb.destroyed || !mb.go.activeInHierarchy)
@@ -224,7 +222,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { owner = mb, root = routine, methodName = methodName };
+            var c = new Coroutine { owner = mb };
             c.stack.Push(routine);
             coroutines.Add(c);
             Advance(c);
@@ -273,7 +271,6 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour mb, string method, float delay, float rate) => invokes.Add(new Invocation { owner = mb, method = method, at = time + delay, rate = rate });
         internal static void CancelInvokes(MonoBehaviour mb, string method) =>
             invokes.RemoveAll(i => i.owner == (object)mb && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour mb, string method) => invokes.Any(i => i.owner == (object)mb && i.method == method);
 
         #endregion
 

@@ -12,22 +12,16 @@ namespace UnityEngine
     {
         public static Event current { get; set; }
         public EventType type;
-        public Vector2 mousePosition;
-        public void Use() => type = EventType.Used;
     }
 
     public class GUIContent
     {
         public string text;
-        public Texture image;
-        public GUIContent() { }
         public GUIContent(string text) { this.text = text; }
-        public GUIContent(Texture image) { this.image = image; }
     }
 
     public class GUIStyle
     {
-        public int fontSize;
         // A fixed metric stands in for the font: 7 pixels a character, 16 a line.
         public Vector2 CalcSize(GUIContent content)
         {
@@ -38,7 +32,7 @@ namespace UnityEngine
 
     public class GUISkin : Object
     {
-        public GUIStyle label = new GUIStyle(), button = new GUIStyle(), box = new GUIStyle();
+        public GUIStyle label = new GUIStyle();
     }
 
     public static class GUI
@@ -46,13 +40,9 @@ namespace UnityEngine
         public static readonly List<(Rect rect, string text)> Labels = new List<(Rect, string)>();
         public static readonly List<(Rect rect, Texture texture, ScaleMode scaleMode)> Textures = new List<(Rect, Texture, ScaleMode)>();
         public static GUISkin skin = new GUISkin();
-        public static Color contentColor = Color.white, color = Color.white, backgroundColor = Color.white;
-        public static int depth;
+        public static Color contentColor = Color.white;
 
         public static void Label(Rect position, string text) => Labels.Add((position, text));
-        public static void Label(Rect position, string text, GUIStyle style) => Labels.Add((position, text));
-        public static void Label(Rect position, GUIContent content) => Labels.Add((position, content?.text));
-        public static void DrawTexture(Rect position, Texture image) => DrawTexture(position, image, ScaleMode.StretchToFill);
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend = true, float imageAspect = 0) =>
             Textures.Add((position, image, scaleMode));
 
@@ -66,8 +56,7 @@ namespace UnityEngine
         {
             BeginFrame();
             skin = new GUISkin();
-            contentColor = color = backgroundColor = Color.white;
-            depth = 0;
+            contentColor = Color.white;
             GL.material = null;
         }
     }

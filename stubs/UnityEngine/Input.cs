@@ -8,23 +8,22 @@ namespace UnityEngine
     public struct Touch
     {
         public Vector2 position { get; set; }
-        public float deltaTime { get; set; }
         public TouchPhase phase { get; set; }
     }
 
     public static class Input
     {
-        private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         private static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        private static readonly bool[] buttons = new bool[3], buttonsDown = new bool[3], buttonsUp = new bool[3];
+        private static readonly bool[] buttons = new bool[3], buttonsUp = new bool[3];
         private static Touch[] frameTouches = new Touch[0];
 
         public static Vector3 mousePosition { get; set; }
 
-        // Host side: held state lasts until changed; down/up and touches last for the next frame only.
+        // Host side: held state lasts until changed; key and button releases and touches last for the next frame only.
         public static void SetKey(KeyCode key, bool isHeld)
         {
-            if (isHeld && held.Add(key)) down.Add(key);
+            if (isHeld) held.Add(key);
             if (!isHeld && held.Remove(key)) up.Add(key);
         }
         public static void SetKeyUp(KeyCode key)
@@ -34,7 +33,6 @@ namespace UnityEngine
         }
         public static void SetMouseButton(int button, bool isHeld)
         {
-            if (isHeld && !buttons[button]) buttonsDown[button] = true;
             if (!isHeld && buttons[button]) buttonsUp[button] = true;
             buttons[button] = isHeld;
         }
@@ -56,9 +54,8 @@ namespace UnityEngine
 
         internal static void EndFrame()
         {
-            down.Clear();
             up.Clear();
-            for (int i = 0; i < 3; i++) buttonsDown[i] = buttonsUp[i] = false;
+            for (int i = 0; i < 3; i++) buttonsUp[i] = false;
             frameTouches = new Touch[0];
         }
         internal static void Reset()

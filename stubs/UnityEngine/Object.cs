@@ -13,7 +13,6 @@ namespace UnityEngine
         public virtual string name { get => objectName; set => objectName = value; }
 
         public static void Destroy(Object obj) => EngineHost.ScheduleDestroy(obj, 0f);
-        public static void Destroy(Object obj, float t) => EngineHost.ScheduleDestroy(obj, t);
 
         public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
         public static bool operator ==(Object a, Object b)

@@ -19,7 +19,6 @@ namespace UnityEngine
 
     public class CharacterController : Collider
     {
-        public float height = 2f;
         public CollisionFlags Move(Vector3 motion)
         {
             transform.position += motion;
@@ -47,12 +46,6 @@ namespace UnityEngine
             return hits.ToArray();
         }
 
-        public static bool Raycast(Ray ray, out RaycastHit hit, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit[] all = RaycastAll(ray, distance, layerMask);
-            hit = all.OrderBy(h => h.distance).FirstOrDefault();
-            return all.Length > 0;
-        }
 
         // Slab test in the box's own space; the ray parameter stays the world distance.
         private static bool Hit(BoxCollider box, Ray ray, out float dist)

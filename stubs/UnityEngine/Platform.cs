@@ -40,8 +40,6 @@ namespace UnityEngine
         private static string dataPath;
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
         public static bool isPlaying = true;
-        public static bool runInBackground;
-        public static int targetFrameRate = -1;
 
         // A folder of this machine under the temp folder, made when first asked for.
         public static string persistentDataPath
@@ -61,7 +59,7 @@ namespace UnityEngine
             EngineHost.Write("Quit");
             EngineHost.QuitRequested = true;
         }
-        internal static void Reset() { platform = RuntimePlatform.LinuxPlayer; isPlaying = true; dataPath = null; runInBackground = false; targetFrameRate = -1; }
+        internal static void Reset() { platform = RuntimePlatform.LinuxPlayer; isPlaying = true; dataPath = null; }
     }
 
     public static class SystemInfo
@@ -83,20 +81,11 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => Write("", message);
-        public static void Log(object message, Object context) => Write("", message);
-        public static void LogWarning(object message) => Write("Warning: ", message);
-        public static void LogWarning(object message, Object context) => Write("Warning: ", message);
-        public static void LogError(object message) => Write("Error: ", message);
-        public static void LogError(object message, Object context) => Write("Error: ", message);
-        public static void LogException(Exception e) => EngineHost.LogException(e);
+        public static void Log(object message) => Write(message);
+        public static void LogWarning(object message) => Write(message);
+        public static void LogError(object message) => Write(message);
 
-        // The log keeps the message itself; the console shows its level.
-        private static void Write(string level, object message)
-        {
-            string line = message?.ToString() ?? "Null";
-            EngineHost.Log.Add(line);
-            if (EngineHost.Echo) Console.WriteLine(level + line);
-        }
+        // The log keeps the message itself, without its level.
+        private static void Write(object message) => EngineHost.Log.Add(message?.ToString() ?? "Null");
     }
 }

@@ -20,10 +20,8 @@ namespace UnityEngine
         private volatile bool done;
         private byte[] data = new byte[0];
         private string failure;
-        private long received, expected;
 
         public WWW(string url) : this(url, null, null) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
@@ -34,15 +32,10 @@ namespace UnityEngine
         public string url { get; }
         public bool isDone => done;
         public string error => done ? failure : null;
-        public float progress => done ? 1f : expected > 0 ? (float)Interlocked.Read(ref received) / expected : 0f;
         public byte[] bytes => done ? data : new byte[0];
         public string text => Decode(bytes);
-        public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
-        public Texture2D texture { get { var t = new Texture2D(2, 2); LoadImageIntoTexture(t); return t; } }
 
         public void LoadImageIntoTexture(Texture2D tex) => tex.LoadImage(bytes);
-        public AudioClip GetAudioClip(bool threeD) => GetAudioClip(threeD, false, AudioType.UNKNOWN);
-        public AudioClip GetAudioClip(bool threeD, bool stream) => GetAudioClip(threeD, stream, AudioType.UNKNOWN);
         public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType) =>
             new AudioClip { name = Path.GetFileNameWithoutExtension(url), data = done ? data : null, type = audioType };
 
@@ -63,7 +56,6 @@ namespace UnityEngine
                 {
                     if (!File.Exists(uri.LocalPath)) throw new IOException("Couldn't open file " + uri.LocalPath);
                     data = await File.ReadAllBytesAsync(uri.LocalPath, cancel.Token);
-                    received = data.Length;
                 }
                 else if (!uri.IsLoopback)
                     failure = "Couldn't resolve host '" + uri.Host + "' (only loopback is reachable here)";
@@ -75,17 +67,9 @@ namespace UnityEngine
                         foreach (var h in headers)
                             if (!request.Headers.TryAddWithoutValidation(h.Key, h.Value)) request.Content?.Headers.TryAddWithoutValidation(h.Key, h.Value);
                     using HttpResponseMessage response = await http.SendAsync(request, HttpCompletionOption.ResponseHeadersRead, cancel.Token);
-                    foreach (var h in response.Headers.Concat(response.Content.Headers)) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-                    expected = response.Content.Headers.ContentLength ?? 0;
                     using Stream body = await response.Content.ReadAsStreamAsync(cancel.Token);
                     var buffer = new MemoryStream();
-                    var chunk = new byte[16384];
-                    int n;
-                    while ((n = await body.ReadAsync(chunk, cancel.Token)) > 0)
-                    {
-                        buffer.Write(chunk, 0, n);
-                        Interlocked.Add(ref received, n);
-                    }
+                    await body.CopyToAsync(buffer, cancel.Token);
                     data = buffer.ToArray();
                     if (!response.IsSuccessStatusCode) failure = (int)response.StatusCode + " " + response.ReasonPhrase;
                 }

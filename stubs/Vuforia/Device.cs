@@ -68,12 +68,9 @@ public class CameraDevice
     static CameraDevice() { EngineHost.Resetting += () => instance = new CameraDevice(); }
     public static CameraDevice Instance { get { return instance; } }
 
-    public FocusMode CurrentFocusMode { get; private set; }
-
     // Each call is a request to the camera (a trigger-auto mode focuses once per call), so each is logged.
     public bool SetFocusMode(FocusMode mode)
     {
-        CurrentFocusMode = mode;
         Debug.Log("CameraDevice.SetFocusMode(" + mode + ")");
         return true;
     }
@@ -105,8 +102,6 @@ public class TrackerManager
 // Its running state is the one QCARWrapper keeps.
 public class ImageTracker
 {
-    readonly List<DataSet> active = new List<DataSet>();
-
     public bool Start()
     {
         return QCARWrapper.Instance.ImageTrackerStart();
@@ -125,11 +120,7 @@ public class ImageTracker
     // Only a loaded dataset can be activated.
     public bool ActivateDataSet(DataSet dataSet)
     {
-        if (dataSet == null || dataSet.Path == null)
-            return false;
-        if (!active.Contains(dataSet))
-            active.Add(dataSet);
-        return true;
+        return dataSet != null && dataSet.Path != null;
     }
 }
 
