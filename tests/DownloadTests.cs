@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Xml;
@@ -29,10 +28,7 @@ public class DownloadTests : IDisposable
     // A loopback server answering every request with answer(path and query); answer may block.
     static HttpListener Serve(out string url, Func<string, string> answer)
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-        probe.Stop();
+        url = "http://127.0.0.1:" + Loopback.FreePort() + "/";
         var http = new HttpListener();
         http.Prefixes.Add(url);
         http.Start();

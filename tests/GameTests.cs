@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 using Status = TrackableBehaviour.Status;
@@ -97,10 +95,7 @@ public class GameTests
     [Fact]
     public void PrizeGameRunsFromStartToTheSpinsAndBackEndsIt()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
+        int port = Loopback.FreePort();
         // The connection check asks the service's address (here the server stand-in on loopback).
         var server = new GameServer(port, null);
         server.Start();

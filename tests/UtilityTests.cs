@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using UnityEngine;
@@ -78,10 +77,7 @@ public class UtilityTests
     [Fact]
     public void PageDownloadsFromTheLoopback()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
+        int port = Loopback.FreePort();
         using (var listener = new HttpListener())
         {
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");

@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -24,15 +22,6 @@ public class WebServiceTests : IDisposable
 
     public void Dispose() { server?.Stop(); }
 
-    static int FreePort()
-    {
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        int port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        return port;
-    }
-
     static string[] Events() => EngineHost.Log.Where(l => l.StartsWith("FSM event: ")).Select(l => l.Substring(11)).ToArray();
 
     static bool Run(string fsmEvent) => EngineHost.RunUntil(() => Events().Contains(fsmEvent), 10);
@@ -40,7 +29,7 @@ public class WebServiceTests : IDisposable
     // The game's scene with the real service; the FSM runs the checks one after another as the app's does.
     void StartGame(DateTime? serverDate)
     {
-        int port = FreePort();
+        int port = Loopback.FreePort();
         if (serverDate != null)
         {
             server = new GameServer(port, serverDate);
