@@ -46,12 +46,12 @@ public class Config
 
 	private static void LoadDefaults()
 	{
-		if (data.GetPath("app") == null)
+		if (!data.Paths.Any(p => p.Tag == "app"))
 		{
 			data.AddPath("app", GetAppPathWWW());
 		}
 
-		if (data.GetPath("data") == null)
+		if (!data.Paths.Any(p => p.Tag == "data"))
 		{
 			data.AddPath("data", GetDefaultDataPath(true));
 		}

@@ -9,7 +9,7 @@ using UnityEngine;
 public class FixAppOrientation : MonoBehaviour {
 
 	/// <summary>
-	/// Static, so one resize handler can reset every instance; entries are never removed.
+	/// Static, so one resize handler can reset every instance; each entry leaves when it is destroyed.
 	/// </summary>
 	private static List<FixAppOrientation> instances = new List<FixAppOrientation>();
 
@@ -35,6 +35,10 @@ public class FixAppOrientation : MonoBehaviour {
 		if(this == instances[0]) {
 			UICamera.onScreenResize += ScreenSizeChanged;
 		}
+	}
+	
+	void OnDestroy() {
+		instances.Remove(this);
 	}
 	
 	private void ScreenSizeChanged() {

@@ -123,6 +123,11 @@ public class FollowerCameraController : BaseTargetCameraController
     
     protected override void ApplyValues()
     {
+        if(!target)
+        {
+            return;
+        }
+
         camera.transform.position = target.position + targetOffset;
         camera.transform.rotation = target.rotation;
         // Yaw is taken from the target's world Y angle, so the camera turns with the target. Only

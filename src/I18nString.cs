@@ -78,6 +78,9 @@ public class I18nString : IXmlSerializable {
 
 			reader.Read ();
 		}
+
+		// Moves past the text's closing element, as the empty case above does.
+		reader.ReadEndElement ();
 	}
 
 	/// <summary>

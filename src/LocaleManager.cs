@@ -294,8 +294,6 @@ public class LocaleManager {
 					// ids in a group also throw.
 					texts.Add (id, i18nString);
 
-					cont = reader.Read ();
-
 					// Stops at the group's closing element.
 					if (reader.NodeType == XmlNodeType.EndElement)
 						cont = false;
@@ -318,9 +316,7 @@ public class LocaleManager {
 			/// </summary>
 			/// <param name="writer">Writer.</param>
 			public void WriteXml(XmlWriter writer) {
-				// Writes its own text_group wrapper, unlike I18nString, which writes only its
-				// children.
-				writer.WriteStartElement ("text_group");
+				// The serializer writes the text_group wrapper; this adds its id and the texts.
 				writer.WriteAttributeString ("id", groupId);
 
 				foreach (KeyValuePair<string, I18nString> kvp in texts) {
@@ -329,8 +325,6 @@ public class LocaleManager {
 					kvp.Value.WriteXml (writer);
 					writer.WriteEndElement ();
 				}
-
-				writer.WriteEndElement ();
 			}
 
 			#endregion

@@ -150,9 +150,10 @@ public class NGUIBillboard : MonoBehaviour
         }
         else
         {
-            // If no UI camera is used, just put the label on the screen (will be half off center)
+            // If no UI camera is used, just put the label on the screen, measured from its center
             position.x -= (Screen.width * 0.5f);
             position.y -= (Screen.height * 0.5f);
+            transform.localPosition = position;
         }
 
         transform.Translate(offset.x, offset.y, offset.z);

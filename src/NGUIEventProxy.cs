@@ -100,6 +100,15 @@ public class NGUIEventProxy : UIForwardEvents
             OnDropEvent(go);
     }
 
+    private void OnInput(string text)
+    {
+        if (onInput && target != null)
+            target.SendMessage("OnInput", text, SendMessageOptions.DontRequireReceiver);
+
+        if (OnInputEvent != null)
+            OnInputEvent(text);
+    }
+
     private void OnTooltip(bool show)
     {
         if (onTooltip && target != null)

@@ -19,10 +19,10 @@ public class NGUIInputChangeProxy : MonoBehaviour
     /// </summary>
     private void OnInputChanged(UIInput input)
     {
-        // Without a target set, the message goes back to the input's own object. That object is
-        // then kept as the target.
+        // Without a target set there is nothing to forward: the input's own object, which holds
+        // this proxy, has the message already.
         if (!target)
-            target = input.gameObject;
+            return;
 
         target.SendMessage("OnInputChanged", input, SendMessageOptions.DontRequireReceiver);
     }

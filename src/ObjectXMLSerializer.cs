@@ -50,9 +50,10 @@ public static class ObjectXMLSerializer<T> where T : class
 	private static T LoadFromBinaryFormat (string path)
 	{
 		T loadedObject = null;
-		using (Stream stream = new FileStream(path, FileMode.OpenOrCreate))
+		using (Stream stream = new FileStream(path, FileMode.Open))
 		{
 			var formatter = new BinaryFormatter();
+			formatter.Binder = new SerializedTypeBinder(typeof(T));
 			loadedObject = formatter.Deserialize(stream) as T;
 		}
 		return loadedObject;
@@ -71,7 +72,7 @@ public static class ObjectXMLSerializer<T> where T : class
 	
 	private static void SaveToBinaryFormat (T serializableObject, string path)
 	{
-		using (Stream stream = new FileStream(path, FileMode.OpenOrCreate))
+		using (Stream stream = new FileStream(path, FileMode.Create))
 		{
 			var formatter = new BinaryFormatter();
 			formatter.Serialize(stream, serializableObject);

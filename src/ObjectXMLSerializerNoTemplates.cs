@@ -53,9 +53,10 @@ public static class ObjectXMLSerializerNoTemplates
 	private static object LoadFromBinaryFormat (string path)
 	{
 		object loadedObject = null;
-		using (Stream stream = new FileStream(path, FileMode.OpenOrCreate))
+		using (Stream stream = new FileStream(path, FileMode.Open))
 		{
 			var formatter = new BinaryFormatter();
+			formatter.Binder = new SerializedTypeBinder(currentType);
 			loadedObject = formatter.Deserialize (stream);
 		}
 		return loadedObject;
@@ -74,7 +75,7 @@ public static class ObjectXMLSerializerNoTemplates
 
 	private static void SaveToBinaryFormat (object serializableObject, string path)
 	{
-		using (Stream stream = new FileStream(path, FileMode.OpenOrCreate))
+		using (Stream stream = new FileStream(path, FileMode.Create))
 		{
 			var formatter = new BinaryFormatter();
 			formatter.Serialize (stream, serializableObject);

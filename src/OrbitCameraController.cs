@@ -130,6 +130,11 @@ public class OrbitCameraController : BaseTargetCameraController
     
     protected override void ApplyValues()
     {
+        if(!target)
+        {
+            return;
+        }
+
         camera.transform.position = target.position + targetOffset;
         camera.transform.rotation = target.rotation;
         // Unlike FollowerCameraController, yaw comes from this controller's own value rather than

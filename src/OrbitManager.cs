@@ -60,6 +60,12 @@ public class OrbitManager : MonoBehaviour
         if (enabled)
         {
             this.currentTarget = this.targets.FirstOrDefault(t => t.Id == id);
+            // An unknown id turns the orbit view off rather than leave it on without a target.
+            if (this.currentTarget == null)
+            {
+                this.Toggle(false);
+                return;
+            }
             this.currentTarget.Target.gameObject.SetActive(true);
             // A zero offset counts as unset, so that target falls back to the captured default.
             if (this.currentTarget.Offset != Vector3.zero)

@@ -65,6 +65,11 @@ public class ConfigTests : IDisposable
         Config.Load();
         Assert.Equal("http://127.0.0.1:8090/Service/a", Config.ResolvePath("http://127.0.0.1:8090//Service\\a"));
         Assert.Equal("file://" + data + "/levels/1", Config.Path("first"));   // two slashes off the phone and Mac platforms
+
+        // A data path that the file gives is taken over the default.
+        File.WriteAllText(dir + "/Data/config.xml", "<config><settings/><vars/><paths><path tag=\"data\">$app$/Mine</path></paths></config>");
+        Config.Load();
+        Assert.Equal("file://" + dir.Replace("\\", "/").TrimStart('/') + "/Mine", Config.DataPath);
     }
 
     [Fact]

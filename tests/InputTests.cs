@@ -52,6 +52,12 @@ public class InputTests
         EngineHost.RunSeconds(1.5f);
         Assert.True(orbit.yaw < -50f);          // yaw is not limited by default
         Assert.True(orbit.distance > 5f && follower.distance > 5f);
+
+        // Controllers that start with no target yet.
+        Cam<OrbitCameraController>(null);
+        Cam<FollowerCameraController>(null);
+        EngineHost.RunFrame();
+        Assert.Empty(EngineHost.Log);
     }
 
     [Fact]
@@ -177,5 +183,7 @@ public class InputTests
         Assert.False(view3D.activeSelf || collider.gameObject.activeSelf || orbit.camera.enabled || locker.activeSelf);
         window.Show();
         On();                                   // the hide reset the toggle, so one click turns the view on again
+        manager.Toggle(true, 9);                // an unknown model turns the view off
+        Assert.False(orbit.enabled || orbit.camera.enabled || normal.activeSelf || locker.activeSelf);
     }
 }

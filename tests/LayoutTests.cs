@@ -93,7 +93,6 @@ public class LayoutTests
         Assert.Equal((tw, th), (tex.width, tex.height));
     }
 
-    // The only FixAppOrientation of the test run: its list of instances is static and never emptied.
     [Fact]
     public void AnchorsComeBackAfterAResizeAndTheBarMovesOnIPhone()
     {
@@ -117,6 +116,18 @@ public class LayoutTests
         EngineHost.RunFrame();
         Assert.Equal(new Vector3(-480f, 360f, 0f), free.transform.localPosition);
         Assert.Equal(new Vector3(-640f, 360f, 0f), kept.transform.localPosition);
+
+        // The scene loaded again: the destroyed anchors are left out of the next restore.
+        Object.Destroy(root);
+        GameObject again = Root();
+        Add<FixAppOrientation>(again, null);
+        var title = Add<UIAnchor>(again, "Title", "side", UIAnchor.Side.TopLeft);
+        again.SetActive(true);
+        EngineHost.RunFrames(2);
+        Screen.SetResolution(1280, 720, true);
+        EngineHost.RunFrame();
+        Assert.Equal(new Vector3(-480f, 360f, 0f), title.transform.localPosition);
+        Assert.Empty(EngineHost.Log);
 
         Application.platform = RuntimePlatform.Android;   // elsewhere a bar keeps its place
         var other = Add<FixIOSPosition>(Root(), "Bar", "offset", new Vector3(0f, -20f, 0f));

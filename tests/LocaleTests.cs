@@ -1,3 +1,5 @@
+using System.IO;
+using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -49,5 +51,22 @@ public class LocaleTests
         Assert.Equal(new[] { "Main menu", "Lives: 3" }, new[] { title.label.text, lives.label.text });
         Assert.True(en.activeSelf && !es.activeSelf);
         Assert.Contains("Language 'fr' not found in available languages", EngineHost.Log);
+    }
+
+    [Fact]
+    public void SavedTextsLoadBackAndAnEmptyTextKeepsTheNextOnes()
+    {
+        string xml = ((TextAsset)Resources.Load("xml/texts")).text.Replace("<text id=\"title\">", "<text id=\"none\"/><text id=\"title\">");
+        var data = ObjectXMLSerializer<LocaleManager.LocaleData>.Load(new MemoryStream(Encoding.UTF8.GetBytes(xml)));
+        string path = Path.GetTempFileName();
+        try
+        {
+            ObjectXMLSerializer<LocaleManager.LocaleData>.Save(data, path);
+            LocaleManager.Reset();
+            LocaleManager.Load(path);
+        }
+        finally { File.Delete(path); }
+        Assert.Equal(new[] { "", "Menú principal", "Juego", "Solicitud de reunión" }, new string[] { LocaleManager.GetText("menu_none"),
+            LocaleManager.GetText("menu_title"), LocaleManager.GetText("menu_game"), LocaleManager.GetText("representatives_meeting") });
     }
 }

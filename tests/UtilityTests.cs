@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Runtime.Serialization;
 using System.Text;
 using System.Threading.Tasks;
 using UnityEngine;
@@ -20,6 +21,8 @@ public class UtilityTests
         Assert.Equal("1 life", string.Format(plural, "{0:life;lives}", 1));
         Assert.Equal("3 lives", string.Format(plural, "{0:life;lives}", 3));
         Assert.Equal("0 lives", string.Format(plural, "{0:life;lives}", 0));
+        // No format, no int, or a single form: formatted as usual, or that form for every count.
+        Assert.Equal("Ana: 3, 2 life", string.Format(plural, "{0}: {1}, {2:life}", "Ana", 3, 2));
     }
 
     [Serializable]
@@ -55,6 +58,10 @@ public class UtilityTests
                 (Score)ObjectXMLSerializerNoTemplates.Load(new MemoryStream(File.ReadAllBytes(xml2)), typeof(Score)) };
             foreach (Score s in loaded)
                 Assert.Equal(("Ana", 42, "1.5 2"), (s.Player, s.Points, string.Join(" ", s.Times)));
+
+            // A binary file holding another type is refused, not built.
+            ObjectXMLSerializerNoTemplates.Save(new List<string> { "x" }, bin, typeof(List<string>), ObjectXMLSerializerNoTemplates.SerializedFormat.Binary);
+            Assert.Throws<SerializationException>(() => ObjectXMLSerializer<Score>.Load(bin, ObjectXMLSerializer<Score>.SerializedFormat.Binary));
         }
         finally { Directory.Delete(dir, true); }
     }
@@ -72,6 +79,7 @@ public class UtilityTests
         var withUrl = HttpHelper.ParseQueryString("http://127.0.0.1/watch?v=abc&title=caf%C3%A9+au%20lait&flag");
         Assert.Equal(new Dictionary<string, string> { { "v", "abc" }, { "title", "caf\u00e9 au lait" }, { "flag", "" } }, withUrl);
         Assert.Equal(new Dictionary<string, string> { { "url", "http://x/?a=1" } }, HttpHelper.ParseQueryString("url=http%3A%2F%2Fx%2F%3Fa%3D1"));
+        Assert.Equal("2", HttpHelper.ParseQueryString("a=1&a=2")["a"]);   // a repeated key keeps its last value
     }
 
     [Fact]

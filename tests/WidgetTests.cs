@@ -116,6 +116,21 @@ public class WidgetTests
         Assert.True(Shown(label));
     }
 
+    [Fact]
+    public void WithoutAUICameraTheLabelTakesItsScreenPointFromTheCentre()
+    {
+        new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>().cullingMask = 1;
+        Transform target = At(Vector3.zero);
+        var go = new GameObject("Label") { layer = UILayer };
+        go.SetActive(false);
+        var label = go.AddComponent<NGUIBillboard>();
+        (label.target, label.ignoreColliders) = (target, new List<Collider>());
+        go.SetActive(true);
+        target.position = Camera.main.ViewportToWorldPoint(new Vector3(0.75f, 0.25f, 10f));
+        EngineHost.RunFrame();
+        Assert.Equal(new Vector3(320f, -180f, 10f), label.transform.localPosition);
+    }
+
     class Form : MonoBehaviour
     {
         public string entered;
@@ -158,6 +173,10 @@ public class WidgetTests
         EngineHost.SetField(input.gameObject.AddComponent<NGUIInputChangeProxy>(), "target", form.gameObject);
         input.value = "Ana";
         Assert.Equal("Ana", form.entered);
+        var alone = Scene.Load<UIInput>("Alone");
+        alone.gameObject.AddComponent<NGUIInputChangeProxy>();
+        alone.value = "Eva";   // no target: nothing is forwarded
+        Assert.Equal(("Eva", "Ana"), (alone.value, form.entered));
     }
 
     static List<string> Listen(NGUIEventProxy p)
@@ -170,6 +189,7 @@ public class WidgetTests
         p.OnSelectEvent += v => got.Add("Select " + v);
         p.OnDragEvent += v => got.Add("Drag " + v);
         p.OnDropEvent += v => got.Add("Drop " + v.name);
+        p.OnInputEvent += v => got.Add("Input " + v);
         p.OnTooltipEvent += v => got.Add("Tooltip " + v);
         p.OnScrollEvent += v => got.Add("Scroll " + v);
         p.OnKeyEvent += v => got.Add("Key " + v);
@@ -185,7 +205,7 @@ public class WidgetTests
         var proxy = Scene.Load<NGUIEventProxy>("Proxy", "target", target.gameObject);
         List<string> raised = Listen(proxy), forwarded = Listen(target);
         object[] messages = { "OnHover", true, "OnPress", false, "OnClick", null, "OnDoubleClick", null, "OnSelect", true,
-            "OnDrag", new Vector2(2f, 3f), "OnDrop", new GameObject("Ball"), "OnTooltip", true, "OnScroll", 2f, "OnKey", KeyCode.Escape };
+            "OnDrag", new Vector2(2f, 3f), "OnDrop", new GameObject("Ball"), "OnInput", "Ana", "OnTooltip", true, "OnScroll", 2f, "OnKey", KeyCode.Escape };
         for (int i = 0; i < messages.Length; i += 2)
         {
             var name = (string)messages[i];
@@ -193,7 +213,7 @@ public class WidgetTests
             if (messages[i + 1] == null) proxy.SendMessage(name);
             else proxy.SendMessage(name, messages[i + 1]);
         }
-        string[] all = { "Hover True", "Press False", "Click", "DoubleClick", "Select True", "Drag (2.0, 3.0)", "Drop Ball",
+        string[] all = { "Hover True", "Press False", "Click", "DoubleClick", "Select True", "Drag (2.0, 3.0)", "Drop Ball", "Input Ana",
             "Tooltip True", "Scroll 2", "Key Escape" };
         Assert.Equal(all, raised);
         Assert.Equal(on ? all : new string[0], forwarded);

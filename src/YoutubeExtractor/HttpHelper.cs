@@ -31,11 +31,14 @@ namespace YoutubeExtractor
                 int semicolonIndex = parts[i].IndexOf(';');
 
                 if (semicolonIndex < 0)
+                {
+                    parts[i] = "&#x" + parts[i];
                     continue;
+                }
 
                 string hexCode = parts[i].Substring(0, semicolonIndex);
 
-                // A code that fails to parse is skipped rather than allowed to throw.
+                // A code that fails to parse is kept as it is rather than allowed to throw.
                 try
                 {
                     int charCode = Convert.ToInt32(hexCode, 16);
@@ -43,6 +46,7 @@ namespace YoutubeExtractor
                 }
                 catch
                 {
+                    parts[i] = "&#x" + parts[i];
                 }
             }
 
@@ -63,9 +67,9 @@ namespace YoutubeExtractor
             foreach (string pair in Regex.Split(s, "&"))
             {
                 string[] keyValue = Regex.Split(pair, "=");
-                // Add throws on a repeated key. A pair without exactly one '=' maps to an empty
+                // A repeated key keeps its last value. A pair without exactly one '=' maps to an empty
                 // value.
-                dictionary.Add(keyValue[0], keyValue.Length == 2 ? UrlDecode(keyValue[1]) : string.Empty);
+                dictionary[keyValue[0]] = keyValue.Length == 2 ? UrlDecode(keyValue[1]) : string.Empty;
             }
 
             return dictionary;

@@ -107,5 +107,6 @@ public class UIForwardEvents : MonoBehaviour
     public bool onSelect = false;
     public bool onDrag = false;
     public bool onDrop = false;
+    public bool onInput = false;
     public bool onScroll = false;
 }

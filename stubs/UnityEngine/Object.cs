@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Object, the base of everything the scene holds.
+// Stand-in for the Unity engine (UnityEngine): Object, the base of everything the scene holds, and the error on a destroyed one.
 
 namespace UnityEngine
 {
@@ -28,4 +28,10 @@ namespace UnityEngine
 
     public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+
+    /// <summary>Thrown on use of an object that has been destroyed.</summary>
+    public class MissingReferenceException : System.Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
 }
