@@ -31,7 +31,8 @@ public class FixAppOrientation : MonoBehaviour {
 			positions[i] = anchors[i].transform.localPosition;
 		}
 		// Only the first registered instance subscribes, so a resize runs Fix once for all
-		// instances rather than once each.
+		// instances rather than once each. A destroyed one stays subscribed, so after a scene
+		// loads again Fix may run twice, with the same result.
 		if(this == instances[0]) {
 			UICamera.onScreenResize += ScreenSizeChanged;
 		}
