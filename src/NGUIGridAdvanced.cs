@@ -23,8 +23,8 @@ public class NGUIGridAdvanced : UIGrid
 		Transform t = transform;
 		float x = 0f;
 		float y = 0f;
-		float lineWidth = 0f;
-		float lineHeight = 0f;
+		float rows = 0f;
+		float columns = 0f;
 		
 		List<Transform> list = new List<Transform>();
 
@@ -66,18 +66,18 @@ public class NGUIGridAdvanced : UIGrid
 			}
 		}
 
-		int lines = list.Count;
+		int count = list.Count;
 		switch(arrangement) 
 		{
-			case Arrangement.Horizontal: lineWidth = (maxPerLine!=0)? Mathf.Ceil(((float)lines)/((float)maxPerLine)) : 1f; 
-										 lineHeight = (maxPerLine!=0)? maxPerLine : lines; 
+			case Arrangement.Horizontal: rows = (maxPerLine!=0)? Mathf.Ceil(((float)count)/((float)maxPerLine)) : 1f; 
+										 columns = (maxPerLine!=0)? maxPerLine : count; 
 										 break;
-			case Arrangement.Vertical: 	 lineWidth = (maxPerLine!=0)? maxPerLine : lines; 
-										 lineHeight = (maxPerLine!=0)? Mathf.Ceil(((float)lines)/((float)maxPerLine)) : 1f; 
+			case Arrangement.Vertical: 	 rows = (maxPerLine!=0)? maxPerLine : count; 
+										 columns = (maxPerLine!=0)? Mathf.Ceil(((float)count)/((float)maxPerLine)) : 1f; 
 										 break;
 		}
 
-		for (int i = 0; i < lines; ++i)
+		for (int i = 0; i < count; ++i)
 		{
 			Transform child = list[i];
 			float depth = child.localPosition.z;
@@ -92,7 +92,7 @@ public class NGUIGridAdvanced : UIGrid
 											 }
 											 break;
 
-				case UIWidget.Pivot.Top:	 child.localPosition = (arrangement == Arrangement.Horizontal)?  											   new Vector3(cellWidth*(x - ((maxPerLine == 0)?lines-1:maxPerLine-1)/2f), -cellHeight*y, depth) : new Vector3(cellWidth*(y - ((lineHeight-1)/2f)), -cellHeight*x, depth);
+				case UIWidget.Pivot.Top:	 child.localPosition = (arrangement == Arrangement.Horizontal)?  											   new Vector3(cellWidth*(x - ((maxPerLine == 0)?count-1:maxPerLine-1)/2f), -cellHeight*y, depth) : new Vector3(cellWidth*(y - ((columns-1)/2f)), -cellHeight*x, depth);
 											 x++;
 											 if (x >= maxPerLine && maxPerLine > 0)
 											 {
@@ -108,7 +108,7 @@ public class NGUIGridAdvanced : UIGrid
 											 }
 											 break;
 
-				case UIWidget.Pivot.Left:	 child.localPosition = (arrangement == Arrangement.Horizontal)?  											   new Vector3(cellWidth*x, -cellHeight*(y - ((lineWidth-1)/2f)), depth) : new Vector3(cellWidth*y, cellHeight*(x - ((maxPerLine == 0)?lines-1:maxPerLine-1)/2f), depth);
+				case UIWidget.Pivot.Left:	 child.localPosition = (arrangement == Arrangement.Horizontal)?  											   new Vector3(cellWidth*x, -cellHeight*(y - ((rows-1)/2f)), depth) : new Vector3(cellWidth*y, cellHeight*(x - ((maxPerLine == 0)?count-1:maxPerLine-1)/2f), depth);
 											 x++;
 											 if (x >= maxPerLine && maxPerLine > 0)
 											 {
@@ -116,7 +116,7 @@ public class NGUIGridAdvanced : UIGrid
 											 }
 											 break;
 
-				case UIWidget.Pivot.Center:  child.localPosition = (arrangement == Arrangement.Horizontal)?  											   new Vector3(cellWidth*(x - ((maxPerLine == 0)?lines-1:maxPerLine-1)/2f), -cellHeight*(y - ((lineWidth-1)/2f)), depth) : new Vector3(-cellWidth*(y - ((lineHeight-1)/2f)), cellHeight*(x - ((maxPerLine == 0)?lines-1:maxPerLine-1)/2f), depth);
+				case UIWidget.Pivot.Center:  child.localPosition = (arrangement == Arrangement.Horizontal)?  											   new Vector3(cellWidth*(x - ((maxPerLine == 0)?count-1:maxPerLine-1)/2f), -cellHeight*(y - ((rows-1)/2f)), depth) : new Vector3(-cellWidth*(y - ((columns-1)/2f)), cellHeight*(x - ((maxPerLine == 0)?count-1:maxPerLine-1)/2f), depth);
 											 x++;
 											 if (x >= maxPerLine && maxPerLine > 0)
 											 {
@@ -124,7 +124,7 @@ public class NGUIGridAdvanced : UIGrid
 											 }
 											 break;
 
-				case UIWidget.Pivot.Right:  child.localPosition = (arrangement == Arrangement.Horizontal)?  											   	   new Vector3(-cellWidth*x, -cellHeight*(y - ((lineWidth-1)/2f)), depth) : new Vector3(-cellWidth*y, cellHeight*(x - ((maxPerLine == 0)?lines-1:maxPerLine-1)/2f), depth);
+				case UIWidget.Pivot.Right:  child.localPosition = (arrangement == Arrangement.Horizontal)?  											   	   new Vector3(-cellWidth*x, -cellHeight*(y - ((rows-1)/2f)), depth) : new Vector3(-cellWidth*y, cellHeight*(x - ((maxPerLine == 0)?count-1:maxPerLine-1)/2f), depth);
 											 x++;
 											 if (x >= maxPerLine && maxPerLine > 0)
 											 {
@@ -140,7 +140,7 @@ public class NGUIGridAdvanced : UIGrid
 											 }
 											 break;
 
-				case UIWidget.Pivot.Bottom:	 child.localPosition = (arrangement == Arrangement.Horizontal)?  											   new Vector3(cellWidth*(x - ((maxPerLine == 0)?lines-1:maxPerLine-1)/2f), cellHeight*y, depth) : new Vector3(cellWidth*(y - ((lineHeight-1)/2f)), cellHeight*x, depth);
+				case UIWidget.Pivot.Bottom:	 child.localPosition = (arrangement == Arrangement.Horizontal)?  											   new Vector3(cellWidth*(x - ((maxPerLine == 0)?count-1:maxPerLine-1)/2f), cellHeight*y, depth) : new Vector3(cellWidth*(y - ((columns-1)/2f)), cellHeight*x, depth);
 											 x++;
 											 if (x >= maxPerLine && maxPerLine > 0)
 											 {

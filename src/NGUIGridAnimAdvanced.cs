@@ -10,7 +10,7 @@ using UnityEngine;
 /// </summary>
 public class NGUIGridAnimAdvanced : UIGrid {
 
-    public NGUIGridAnimAdvanced.SortDirection sort;
+    public SortDirection sort;
 
     public bool RepositionTween;
 
@@ -38,10 +38,10 @@ public class NGUIGridAnimAdvanced : UIGrid {
             }
             this.mReposition = false;
             Transform cachedTransform = this.transform;
-            float num = 0f;
-            float num2 = 0f;
-            float num3 = 0f;
-            float num4 = 0f;
+            float x = 0f;
+            float y = 0f;
+            float rows = 0f;
+            float columns = 0f;
             List<Transform> list = new List<Transform>();
             for (int i = 0; i < cachedTransform.childCount; i++)
             {
@@ -69,7 +69,7 @@ public class NGUIGridAnimAdvanced : UIGrid {
                             // The key is the text before the '-' minus one more character, so "12
                             // - Foo" gives "12". A name without '-' makes the length negative and
                             // throws.
-                            list = list.OrderBy(n => int.Parse(n.name.Substring((0), n.name.IndexOf('-') - 1).Trim()))
+                            list = list.OrderBy(n => int.Parse(n.name.Substring(0, n.name.IndexOf('-') - 1).Trim()))
                                 .ToList();
                         }
                         catch
@@ -80,7 +80,7 @@ public class NGUIGridAnimAdvanced : UIGrid {
                         }
                     }
                     else
-                        list.Sort(new Comparison<Transform>(UIGrid.SortByName));
+                        list.Sort(UIGrid.SortByName);
                     
                     // Descending reverses whichever ascending order was produced above.
                     if (sort == SortDirection.Descending)
@@ -95,21 +95,20 @@ public class NGUIGridAnimAdvanced : UIGrid {
             switch (this.arrangement)
             {
                 case UIGrid.Arrangement.Horizontal:
-                    // num3 is the number of rows for horizontal layout. For example, 7 items with
-                    // maxPerLine 3 give ceil(7/3) = 3 rows and num4 = 3 columns. With maxPerLine 0
-                    // everything goes on one row.
-                    num3 = (float)((this.maxPerLine != 0) ? Mathf.Ceil((float)count / (float)this.maxPerLine) : 1f);
-                    num4 = (float)((this.maxPerLine != 0) ? this.maxPerLine : count);
+                    // Horizontal lines are rows. For example, 7 items with maxPerLine 3 give
+                    // ceil(7/3) = 3 rows and 3 columns. With maxPerLine 0 everything goes on one row.
+                    rows = (this.maxPerLine != 0) ? Mathf.Ceil((float)count / this.maxPerLine) : 1f;
+                    columns = (this.maxPerLine != 0) ? this.maxPerLine : count;
                     break;
                 case UIGrid.Arrangement.Vertical:
-                    // For vertical layout num3 is the items per column and num4 is the column
-                    // count.
-                    num3 = (float)((this.maxPerLine != 0) ? this.maxPerLine : count);
-                    num4 = (float)((this.maxPerLine != 0) ? Mathf.Ceil((float)count / (float)this.maxPerLine) : 1f);
+                    // Vertical lines are columns of maxPerLine items. With maxPerLine 0 everything
+                    // goes in one column.
+                    rows = (this.maxPerLine != 0) ? this.maxPerLine : count;
+                    columns = (this.maxPerLine != 0) ? Mathf.Ceil((float)count / this.maxPerLine) : 1f;
                     break;
             }
-            // num is the position within the current line and num2 is the line index. Each pivot
-            // case advances num and wraps it at maxPerLine.
+            // x is the position within the current line and y is the line index. Each pivot
+            // case advances x and wraps it at maxPerLine.
             for (int j = 0; j < count; j++)
             {
                 Transform transform = list[j];
@@ -122,17 +121,17 @@ public class NGUIGridAnimAdvanced : UIGrid {
                     case UIWidget.Pivot.TopLeft:
                         if (this.arrangement == UIGrid.Arrangement.Horizontal)
                         {
-                            result = new Vector3((float)this.cellWidth * num, -(float)this.cellHeight * num2, z);
+                            result = new Vector3(this.cellWidth * x, -this.cellHeight * y, z);
                         }
                         else
                         {
-                            result = new Vector3((float)this.cellWidth * num2, -(float)this.cellHeight * num, z);
+                            result = new Vector3(this.cellWidth * y, -this.cellHeight * x, z);
                         }
-                        num += 1f;
-                        if (num >= (float)this.maxPerLine && this.maxPerLine > 0)
+                        x += 1f;
+                        if (x >= this.maxPerLine && this.maxPerLine > 0)
                         {
-                            num = 0f;
-                            num2 += 1f;
+                            x = 0f;
+                            y += 1f;
                         }
                         break;
                     case UIWidget.Pivot.Top:
@@ -140,35 +139,35 @@ public class NGUIGridAnimAdvanced : UIGrid {
                         {
                             // Centres the line around x = 0. For example, with maxPerLine 3, slots
                             // 0..2 map to -1, 0 and +1 cell widths.
-                            result = new Vector3((float)this.cellWidth * (num - (float)((this.maxPerLine != 0) ? (this.maxPerLine - 1) : (count - 1)) / 2f), -(float)this.cellHeight * num2, z);
+                            result = new Vector3(this.cellWidth * (x - ((this.maxPerLine != 0) ? (this.maxPerLine - 1) : (count - 1)) / 2f), -this.cellHeight * y, z);
                         }
                         else
                         {
-                            result = new Vector3((float)this.cellWidth * (num2 - (num4 - 1f) / 2f), -(float)this.cellHeight * num, z);
+                            result = new Vector3(this.cellWidth * (y - (columns - 1f) / 2f), -this.cellHeight * x, z);
                         }
-                        num += 1f;
-                        if (num >= (float)this.maxPerLine && this.maxPerLine > 0)
+                        x += 1f;
+                        if (x >= this.maxPerLine && this.maxPerLine > 0)
                         {
-                            num = 0f;
-                            num2 += 1f;
+                            x = 0f;
+                            y += 1f;
                         }
                         break;
                     case UIWidget.Pivot.TopRight:
                         if (this.arrangement == UIGrid.Arrangement.Horizontal)
                         {
-                            result = new Vector3((float)this.cellWidth * num, -(float)this.cellHeight * num2, z);
+                            result = new Vector3(this.cellWidth * x, -this.cellHeight * y, z);
                         }
                         else
                         {
-                            // The right-hand pivots step num downward, so items run in the
-                            // negative direction. They wrap when num reaches -maxPerLine.
-                            result = new Vector3(-(float)this.cellWidth * num2, (float)this.cellHeight * num, z);
+                            // The right-hand pivots step x downward, so items run in the
+                            // negative direction. They wrap when x reaches -maxPerLine.
+                            result = new Vector3(-this.cellWidth * y, this.cellHeight * x, z);
                         }
-                        num -= 1f;
-                        if (num <= (float)(-(float)this.maxPerLine) && this.maxPerLine > 0)
+                        x -= 1f;
+                        if (x <= -this.maxPerLine && this.maxPerLine > 0)
                         {
-                            num = 0f;
-                            num2 += 1f;
+                            x = 0f;
+                            y += 1f;
                         }
                         break;
                     case UIWidget.Pivot.Left:
@@ -176,99 +175,99 @@ public class NGUIGridAnimAdvanced : UIGrid {
                         {
                             // Centres the block of rows vertically. For example, with 3 rows, rows
                             // 0..2 sit at +1, 0 and -1 cell heights.
-                            result = new Vector3((float)this.cellWidth * num, -(float)this.cellHeight * (num2 - (num3 - 1f) / 2f), z);
+                            result = new Vector3(this.cellWidth * x, -this.cellHeight * (y - (rows - 1f) / 2f), z);
                         }
                         else
                         {
-                            result = new Vector3((float)this.cellWidth * num2, (float)this.cellHeight * (num - (float)((this.maxPerLine != 0) ? (this.maxPerLine - 1) : (count - 1)) / 2f), z);
+                            result = new Vector3(this.cellWidth * y, this.cellHeight * (x - ((this.maxPerLine != 0) ? (this.maxPerLine - 1) : (count - 1)) / 2f), z);
                         }
-                        num += 1f;
-                        if (num >= (float)this.maxPerLine && this.maxPerLine > 0)
+                        x += 1f;
+                        if (x >= this.maxPerLine && this.maxPerLine > 0)
                         {
-                            num = 0f;
-                            num2 += 1f;
+                            x = 0f;
+                            y += 1f;
                         }
                         break;
 
                     case UIWidget.Pivot.Center:
                         if (this.arrangement == UIGrid.Arrangement.Horizontal)
                         {
-                            result = new Vector3((float)this.cellWidth * (num - (float)((this.maxPerLine != 0) ? (this.maxPerLine - 1) : (count - 1)) / 2f), -(float)this.cellHeight * (num2 - (num3 - 1f) / 2f), z);
+                            result = new Vector3(this.cellWidth * (x - ((this.maxPerLine != 0) ? (this.maxPerLine - 1) : (count - 1)) / 2f), -this.cellHeight * (y - (rows - 1f) / 2f), z);
                         }
                         else
                         {
-                            result = new Vector3(-(float)this.cellWidth * (num2 - (num4 - 1f) / 2f), (float)this.cellHeight * (num - (float)((this.maxPerLine != 0) ? (this.maxPerLine - 1) : (count - 1)) / 2f), z);
+                            result = new Vector3(-this.cellWidth * (y - (columns - 1f) / 2f), this.cellHeight * (x - ((this.maxPerLine != 0) ? (this.maxPerLine - 1) : (count - 1)) / 2f), z);
                         }
-                        num += 1f;
-                        if (num >= (float)this.maxPerLine && this.maxPerLine > 0)
+                        x += 1f;
+                        if (x >= this.maxPerLine && this.maxPerLine > 0)
                         {
-                            num = 0f;
-                            num2 += 1f;
+                            x = 0f;
+                            y += 1f;
                         }
                         break;
                     case UIWidget.Pivot.Right:
                         if (this.arrangement == UIGrid.Arrangement.Horizontal)
                         {
-                            result = new Vector3(-(float)this.cellWidth * num, -(float)this.cellHeight * (num2 - (num3 - 1f) / 2f), z);
+                            result = new Vector3(-this.cellWidth * x, -this.cellHeight * (y - (rows - 1f) / 2f), z);
                         }
                         else
                         {
-                            result = new Vector3(-(float)this.cellWidth * num2, (float)this.cellHeight * (num - (float)((this.maxPerLine != 0) ? (this.maxPerLine - 1) : (count - 1)) / 2f), z);
+                            result = new Vector3(-this.cellWidth * y, this.cellHeight * (x - ((this.maxPerLine != 0) ? (this.maxPerLine - 1) : (count - 1)) / 2f), z);
                         }
-                        num += 1f;
-                        if (num >= (float)this.maxPerLine && this.maxPerLine > 0)
+                        x += 1f;
+                        if (x >= this.maxPerLine && this.maxPerLine > 0)
                         {
-                            num = 0f;
-                            num2 += 1f;
+                            x = 0f;
+                            y += 1f;
                         }
                         break;
                     case UIWidget.Pivot.BottomLeft:
                         if (this.arrangement == UIGrid.Arrangement.Horizontal)
                         {
-                            result = new Vector3((float)this.cellWidth * num, (float)this.cellHeight * num2, z);
+                            result = new Vector3(this.cellWidth * x, this.cellHeight * y, z);
                         }
                         else
                         {
-                            result = new Vector3((float)this.cellWidth * num2, (float)this.cellHeight * num, z);
+                            result = new Vector3(this.cellWidth * y, this.cellHeight * x, z);
                         }
-                        num += 1f;
-                        if (num >= (float)this.maxPerLine && this.maxPerLine > 0)
+                        x += 1f;
+                        if (x >= this.maxPerLine && this.maxPerLine > 0)
                         {
-                            num = 0f;
-                            num2 += 1f;
+                            x = 0f;
+                            y += 1f;
                         }
                         break;
                     case UIWidget.Pivot.Bottom:
                         if (this.arrangement == UIGrid.Arrangement.Horizontal)
                         {
-                            result = new Vector3((float)this.cellWidth * (num - (float)((this.maxPerLine != 0) ? (this.maxPerLine - 1) : (count - 1)) / 2f), (float)this.cellHeight * num2, z);
+                            result = new Vector3(this.cellWidth * (x - ((this.maxPerLine != 0) ? (this.maxPerLine - 1) : (count - 1)) / 2f), this.cellHeight * y, z);
                         }
                         else
                         {
-                            result = new Vector3((float)this.cellWidth * (num2 - (num4 - 1f) / 2f), (float)this.cellHeight * num, z);
+                            result = new Vector3(this.cellWidth * (y - (columns - 1f) / 2f), this.cellHeight * x, z);
                         }
-                        num += 1f;
-                        if (num >= (float)this.maxPerLine && this.maxPerLine > 0)
+                        x += 1f;
+                        if (x >= this.maxPerLine && this.maxPerLine > 0)
                         {
-                            num = 0f;
-                            num2 += 1f;
+                            x = 0f;
+                            y += 1f;
                         }
                         break;
 
                     case UIWidget.Pivot.BottomRight:
                         if (this.arrangement == UIGrid.Arrangement.Horizontal)
                         {
-                            result = new Vector3((float)this.cellWidth * num, (float)this.cellHeight * num2, z);
+                            result = new Vector3(this.cellWidth * x, this.cellHeight * y, z);
                         }
                         else
                         {
-                            result = new Vector3(-(float)this.cellWidth * num2, -(float)this.cellHeight * num, z);
+                            result = new Vector3(-this.cellWidth * y, -this.cellHeight * x, z);
                         }
-                        num -= 1f;
-                        if (num <= (float)(-(float)this.maxPerLine) && this.maxPerLine > 0)
+                        x -= 1f;
+                        if (x <= -this.maxPerLine && this.maxPerLine > 0)
                         {
-                            num = 0f;
-                            num2 += 1f;
+                            x = 0f;
+                            y += 1f;
                         }
                         break;
                 }
@@ -301,7 +300,7 @@ public class NGUIGridAnimAdvanced : UIGrid {
     /// <summary>
     /// Only applied when the base sorted flag is set.
     /// </summary>
-    public enum SortDirection : int
+    public enum SortDirection
     {
         Ascending,
         Descending,
