@@ -47,9 +47,9 @@ public class FixAppOrientation : MonoBehaviour {
 	}
 	
 	public static void Fix() {
-		foreach(FixAppOrientation i in instances) {
-			for(int k = 0; k < i.anchors.Length; k++) {
-				i.anchors[k].transform.localPosition = i.positions[k];
+		foreach(FixAppOrientation instance in instances) {
+			for(int i = 0; i < instance.anchors.Length; i++) {
+				instance.anchors[i].transform.localPosition = instance.positions[i];
 			}
 		}
 	}

@@ -256,16 +256,16 @@ public class LocaleManager {
 			/// </summary>
 			public string[] GetPopupKeys()
 			{
-				string[] texts = new string[this.texts.Count];
+				string[] keys = new string[texts.Count];
 
 				int i = 0;
-				foreach (KeyValuePair<string, I18nString> kvp in this.texts)
+				foreach (KeyValuePair<string, I18nString> kvp in texts)
 				{
-					texts[i] = groupId + "/" + kvp.Key;
+					keys[i] = groupId + "/" + kvp.Key;
 					i++;
 				}
 
-				return texts;
+				return keys;
 			}
 
 			/// <summary>

@@ -39,16 +39,12 @@ public class Locution {
 	#region CALLBACKS
 
 	public void Load () {
-		AudioType type;
-		string extension = ".mp3";
 		// Clips are always requested as MPEG with an mp3 extension appended to the filename.
-		type = AudioType.MPEG;
-
-		AudioDownload locutionClipXml = new AudioDownload (Config.Path ("locutionsPath", true) + "/" + filename + extension, false, false, type, Download.PriorityType.Normal);
-		locutionClipXml.OnAudioCompleted += download_OnAudioCompleted;
+		AudioDownload download = new AudioDownload (Config.Path ("locutionsPath", true) + "/" + filename + ".mp3", false, false, AudioType.MPEG, Download.PriorityType.Normal);
+		download.OnAudioCompleted += download_OnAudioCompleted;
 		// Completion comes through the callback; OnLocutionLoaded fires with the clip once the
 		// download ends.
-		locutionClipXml.Start (true);
+		download.Start (true);
 	}
 
 	private void download_OnAudioCompleted(AudioDownload sender, AudioClip audioClip) {

@@ -98,7 +98,7 @@ public class StretchTexture : Stretch
         {
             currentHeight = Screen.height * ScaleFactor;
         }
-        Vector3 vector3 = new Vector3(currentWidth, currentHeight);
+        Vector3 size = new Vector3(currentWidth, currentHeight);
         // texture aspect ratio
         float textureAspect = 1;
         if (this.uiTexture)
@@ -193,11 +193,11 @@ public class StretchTexture : Stretch
                 // For example, a 2:1 area and a 1:1 texture halve x.
                 if (screenAspect > textureAspect)
                 {
-                    vector3.x *= textureAspect / screenAspect;
+                    size.x *= textureAspect / screenAspect;
                 }
                 else
                 {
-                    vector3.y *= screenAspect / textureAspect;
+                    size.y *= screenAspect / textureAspect;
                 }
                 break;
             case ScaleMode.StretchToFill:
@@ -212,14 +212,14 @@ public class StretchTexture : Stretch
             
         if (this.uiTexture)
         {
-            this.uiTexture.width = Mathf.RoundToInt(vector3.x);
-            this.uiTexture.height = Mathf.RoundToInt(vector3.y);
+            this.uiTexture.width = Mathf.RoundToInt(size.x);
+            this.uiTexture.height = Mathf.RoundToInt(size.y);
         }
 
         if (this.uiSprite)
         {
-            this.uiSprite.width = Mathf.RoundToInt(vector3.x);
-            this.uiSprite.height = Mathf.RoundToInt(vector3.y);
+            this.uiSprite.width = Mathf.RoundToInt(size.x);
+            this.uiSprite.height = Mathf.RoundToInt(size.y);
         }
     }
 
