@@ -89,11 +89,7 @@ public class Config
 
 	public static string GetAppPath()
 	{
-		string path = string.Empty;
-
-        path = Application.persistentDataPath;
-
-        return path;
+		return Application.persistentDataPath;
 	}
 
 	public static string GetAppPathWWW()

@@ -34,7 +34,7 @@ public class LocutionGroup {
 
 	public Locution Get (string id) {
 		// The match ignores case; a null id or a locution with a null Id throws here.
-		Locution l = locutions.FirstOrDefault (t => t.Id.ToLower() == (id.ToLower()));
+		Locution l = locutions.FirstOrDefault (t => t.Id.ToLower() == id.ToLower());
 		if (l == null) {
 			// A missing id is logged and null returned, so callers must check before calling Load.
 			UnityEngine.Debug.LogError ("Locution with id: '" + id + "' not found.");

@@ -19,7 +19,7 @@ public class NGUIAnimationProperty : MonoBehaviour
 		property = widget.GetType ().GetProperty (propertyName);
 
 		if (property == null)
-			Debug.LogError (("Property '" + propertyName + "' not found"));		
+			Debug.LogError ("Property '" + propertyName + "' not found");		
 	}
 	
 	private void Update ()

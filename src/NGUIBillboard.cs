@@ -241,7 +241,7 @@ public class NGUIBillboard : MonoBehaviour
                 transform.localScale = new Vector3(normalizedScale, normalizedScale, normalizedScale);
             }
 
-            bool newVisibility = ( !(distance >= maximumDistance || distance <= minimumDistance));
+            bool newVisibility = !(distance >= maximumDistance || distance <= minimumDistance);
             OnVisibilityChange(newVisibility);
         }
         else
@@ -287,7 +287,7 @@ public class NGUIBillboard : MonoBehaviour
         Ray ray = mainCamera.ScreenPointToRay(screenPos);
         // Limited to the camera-to-target distance, so colliders behind the target never block the
         // label.
-        RaycastHit[] hits = Physics.RaycastAll(mainCamera.ScreenPointToRay(screenPos), Vector3.Distance(target.position, ray.origin), ~ignoreLayers);
+        RaycastHit[] hits = Physics.RaycastAll(ray, Vector3.Distance(target.position, ray.origin), ~ignoreLayers);
         
         foreach (RaycastHit hitInfo in hits)
         {

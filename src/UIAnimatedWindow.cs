@@ -25,7 +25,7 @@ public class UIAnimatedWindow : UIWindow {
 	/// <summary>
 	/// A tiny scale hides the window without deactivating it, so its behaviours keep running.
 	/// </summary>
-	private static readonly Vector3 hiddenScale = Vector3.one * 0.000001f;
+	protected static readonly Vector3 hiddenScale = Vector3.one * 0.000001f;
 
 	private bool isAnimating;
 	private bool moving;

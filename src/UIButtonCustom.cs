@@ -11,11 +11,11 @@ public class UIButtonCustom : UIButton
 		{
 			if (UICamera.currentScheme == UICamera.ControlScheme.Controller)
 			{
-				this.OnHover((UICamera.selectedObject == base.gameObject));
+				this.OnHover(UICamera.selectedObject == gameObject);
 			}
 			else if (UICamera.currentScheme == UICamera.ControlScheme.Mouse)
 			{
-				this.OnHover((UICamera.hoveredObject == base.gameObject));
+				this.OnHover(UICamera.hoveredObject == gameObject);
 			}
 			else
 			{

@@ -23,7 +23,7 @@ public class UIPrizeScreen : UIAnimatedWindow {
 		check.IsChecked = false;
 		// Both Show overloads reset the check and the button, so the screen opens in the same
 		// state either way.
-		okButton.transform.localScale = Vector3.one * 0.000001f;
+		okButton.transform.localScale = hiddenScale;
 	}
 
 	public void ShowImmediate() {
@@ -34,7 +34,7 @@ public class UIPrizeScreen : UIAnimatedWindow {
 	{
 		base.Show (animTime, delay);
 		check.IsChecked = false;
-		okButton.transform.localScale = Vector3.one * 0.000001f;
+		okButton.transform.localScale = hiddenScale;
 	}
 
 	void OnChecked (bool status)
@@ -43,7 +43,7 @@ public class UIPrizeScreen : UIAnimatedWindow {
 			okButton.transform.localScale = Vector3.one;
 		}
 		else {
-			okButton.transform.localScale = Vector3.one * 0.000001f;
+			okButton.transform.localScale = hiddenScale;
 		}
 	}
 }
