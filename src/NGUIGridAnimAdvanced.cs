@@ -111,9 +111,9 @@ public class NGUIGridAnimAdvanced : UIGrid {
             // case advances x and wraps it at maxPerLine.
             for (int j = 0; j < count; j++)
             {
-                Transform transform = list[j];
-                Vector3 result = transform.localPosition;
-                float z = transform.localPosition.z;
+                Transform child = list[j];
+                Vector3 result = child.localPosition;
+                float z = child.localPosition.z;
                 
                 // A pivot not handled here leaves result at the child's current position.
                 switch (this.pivot)
@@ -275,10 +275,10 @@ public class NGUIGridAnimAdvanced : UIGrid {
                 {
                     // The tween starts from the current position, so repeated calls retarget the
                     // motion instead of snapping.
-                    HOTween.To(transform, 0.5f, "localPosition", result);
+                    HOTween.To(child, 0.5f, "localPosition", result);
                 }
                 else
-                    transform.localPosition = result;
+                    child.localPosition = result;
             }
             // Runs right after the positions are set, so a running tween has not yet moved the
             // children when the panel is constrained.
